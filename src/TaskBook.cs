@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Dialog with no behaviour of its own so far.
+/// </summary>
+public class TaskBook: BaseDialog
+{
+    private void Start()
+    {
+
+    }
+    private void Update()
+    {
+
+    }
+}
