@@ -1,10 +1,7 @@
 using ByteDance.Union;
-using SydaVan.Audio;
 using SydaVan.Core;
-using SydaVan.Event;
 using System;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Single reward video slot: at most one ad is loading or ready at a time, and one caller callback

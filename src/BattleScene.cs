@@ -335,7 +335,7 @@ public class BattleScene : CustomBehaviour
         ApiHelper.EndRound(mRoundIndx, isWin, (errCode) =>
         {
             // == 游戏不可后退 ==
-            if (GameFunction.GetBattleResult() != BattleResult.CanBack)
+            if (GameFunction.GetBattleResult() != FightCricketResult.None)
             {
                 ApiHelper.EndFight((err) =>
                 {

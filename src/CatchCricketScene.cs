@@ -1,5 +1,4 @@
 using System;
-using ProjectConstant;
 using UnityEngine;
 
 public class CatchCricketScene : MonoBehaviour

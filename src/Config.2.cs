@@ -1,4 +1,3 @@
-using SydaVan.Config;
 using System;
 using System.Collections.Generic;
 

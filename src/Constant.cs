@@ -41,7 +41,7 @@ public class Constant
     public static string KEY_GAME_SAVE_DATA = "KEY_GAME_SAVE_DATA";
     public static string MSG_CHANGE_LANGUAGE = "MSG_CHANGE_LANGUAGE";
     public static string MSG_UPDATE_ADS_DOWN_TIME = "MSG_UPDATE_ADS_DOWN_TIME";
-    public static string MSG_UPDATE_GOLD = "MSG_UPDATE_GOLD";
+    public const string MSG_UPDATE_GOLD = "MSG_UPDATE_GOLD";
     public static string MSG_UPDATE_SHOP_SLOT = "MSG_UPDATE_SHOP_SLOT";
     public static string MSG_PUT_ON_WAR_CRICKET = "MSG_PUT_ON_WAR_CRICKET";
     public static string MSG_UPDATE_USERNAME = "MSG_UPDATE_USERNAME";

@@ -81,7 +81,7 @@ public class CricketItem : MonoBehaviour
         }
         
     }
-    public void InitMyCricket(long uID, int onWarindex, bool isRefresh, Action<long, int> callBack)
+    public void InitMyCricket(long uID, int onWarindex, bool isRefresh = false, Action<long, int> callBack = null)
     {
         mUid = uID;
         mOnWarIndex = onWarindex;

@@ -413,7 +413,7 @@ public class DataAnalyticsManager
     /// 闯关玩法埋点
     /// </summary>
     /// <param name="setp">埋点类型 0:进入 1：成功 2：失败</param>
-    public void Level(int levelId, int setp)
+    public void Level(int levelId, int setp = 0)
     {
         var dic = new Dictionary<string, object>();
         string setpName = "进入";

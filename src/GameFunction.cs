@@ -216,7 +216,7 @@ public class GameFunction
     /// </summary>
     /// <param name="uID"></param>
     /// <returns></returns>
-    public static int GetMyCricketFightPower(long uID, bool isReal)
+    public static int GetMyCricketFightPower(long uID, bool isReal = false)
     {
         if (!UserModel.Instance.mCrickets.ContainsKey(uID))
         {
@@ -293,7 +293,7 @@ public class GameFunction
     /// <summary>
     /// 设置蛐蛐信息
     /// </summary>
-    public static void SetCricketInfo(string cricketID, Image cricketBg, Image cricketIcon, Text cricketName, Image cricketQuality, Image quality)
+    public static void SetCricketInfo(string cricketID, Image cricketBg, Image cricketIcon, Text cricketName = null, Image cricketQuality = null, Image quality = null)
     {
         Static_Cricket_t cricketInfo = StaticDataInterface.Crickets.GetCricket(cricketID);
         if (cricketInfo == null)
@@ -464,7 +464,7 @@ public class GameFunction
     /// <summary>
     /// 打开广告提示
     /// </summary>
-    public static void OpenAdsTip(string tittle, Action confirm, Action cancel)
+    public static void OpenAdsTip(string tittle, Action confirm, Action cancel = null)
     {
         var param = new Dictionary<string, object>();
         param.Add("tittleName", tittle);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -59,7 +59,7 @@ public class GuideHand : MonoBehaviour
         mDrawTarget.transform.position = guideItem.mDrawStart.transform.position;
         mDrawTarget.SetActive(true);
         // Rotates the draw marker to point from mDrawStart toward mDrawEnd.
-        float angle = MathHelper.GetRotationByDirection(guideItem.mDrawEnd.transform.position - guideItem.mDrawStart.transform.position);
+        float angle = SydaVan.Core.MathHelper.GetRotationByDirection(guideItem.mDrawEnd.transform.position - guideItem.mDrawStart.transform.position);
 
         mDrawTarget.transform.eulerAngles =
             new Vector3(0, 0, angle);

@@ -1,7 +1,5 @@
-using Sirenix.Serialization;
 using System.Collections;
 using System.Collections.Generic;
-using TableTool;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,3 +1,4 @@
+using SydaVan.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

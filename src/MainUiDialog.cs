@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Google.Protobuf;
 using UnityEngine.EventSystems;
-using NFUtility;
 using SydaVan.Core;
 
 /// <summary>
@@ -85,7 +83,7 @@ public class MainUiDialog : BaseDialog, IMessageHandler
         // rises above the threshold, the button is hidden and the old text stays.
         if (UserModel.Instance.mAdsRewardDownTime <= mAdsDownTime)
         {
-            mAdsDowmTime.text = Utils.GetTime(UserModel.Instance.mAdsRewardDownTime);
+            mAdsDowmTime.text = GameFunction.GetTime(UserModel.Instance.mAdsRewardDownTime);
             mAdsButton.SetActive(true);
         }
         else

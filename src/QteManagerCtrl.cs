@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using SydaVan.Core;
-using SydaVan.Framework;
 using UnityEngine.UI;
 using DG.Tweening;
-using SydaVan.Resource;
-using SydaVan.Utility;
 using SydaVan.UI;
 
 public class QteManagerCtrl : CustomBehaviour

@@ -1,7 +1,4 @@
-using SydaVan.Framework;
-using SydaVan.Resource;
 using SydaVan.UI;
-using SydaVan.Utility;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;

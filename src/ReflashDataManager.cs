@@ -1,4 +1,5 @@
 using Serialization;
+using SydaVan.Core;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Newtonsoft.Json;
-using QFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SydaVan.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Serialization;
 using System;
-using Sirenix.Serialization;
+using SydaVan.Core;
 
 [System.Serializable]
 public class ServerData
@@ -579,7 +579,7 @@ public class ServerData
             _eInfo.curFightAge = cricketInfo.MaxFightAge;
             _eInfo.curAttack = curAttack;
             _eInfo.curMomentum = curMomentum;
-            mGameLevelInfo.gameLevelCrickets.Add(_eInfo.UID, _eInfo);
+            mGameLevelInfo.gameLevelCrickets.Add(i, _eInfo);
         }
     }
 

@@ -116,7 +116,7 @@ public class StallItem : MonoBehaviour
 
         mSellDownTime.gameObject.SetActive(myCricketInfo.sellDownTime > 0);
 
-        mSellDownTime.text = Utils.GetTime(myCricketInfo.sellDownTime);
+        mSellDownTime.text = GameFunction.GetTime(myCricketInfo.sellDownTime);
     }
 
     // 显示选中

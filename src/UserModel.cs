@@ -1,4 +1,3 @@
-using ProjectConstant;
 using System;
 using System.Collections.Generic;
 

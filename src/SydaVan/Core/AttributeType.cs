@@ -23,5 +23,19 @@ namespace SydaVan.Core
         Hp = 1000,//当前血量
         PowerSum,//当前能量
         CounterattackValue,//反击值
+        MaxHP,//最大血量
+        AttackPower,//攻击力
+        CritProbability,//暴击率（百分比）
+        CritMultiplier,//暴击伤害加成（百分比）
+        Parry,//格挡率（百分比）
+        ParryValue,//格挡值
+        AttackDesire,//攻击欲望
+        
+        // Base keys feed the current value at key/10 (see AttributeComponent.Update).
+        HpBase = Hp * 10 + 1,
+        MaxHPBase = MaxHP * 10 + 1,
+        AttackPowerBase = AttackPower * 10 + 1,
+        CritProbabilityBase = CritProbability * 10 + 1,
+        CritMultiplierBase = CritMultiplier * 10 + 1,
     }
 }

@@ -1,5 +1,4 @@
 using ET;
-using Sirenix.Utilities;
 using UnityEngine;
 using Physics = UnityEngine.Physics;
 

@@ -1,5 +1,4 @@
 using ET;
-using Sirenix.OdinInspector;
 using UnityEngine;
 
 namespace SydaVan.Core

@@ -16,6 +16,9 @@ namespace SydaVan.Core
 			this.Order = order;
 			this.ExcutionType = excutionType;
 		}
+		public BehaviorAttribute(string type, BehaviorType order, Type excutionType) : this(type, (int)order, excutionType)
+		{
+		}
 		public string Type { private set; get; }
 		public int Order { private set; get; }
 		public Type ExcutionType { private set; get; }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ET;
-using HUD;
 using UnityEngine;
 
 namespace SydaVan.Core

@@ -191,7 +191,7 @@ namespace SydaVan.Core
             mMoveDirection = direction;
         }
 
-        public void Spin(Vector3 centerPoint, float speed, float time, Action<bool> onCompeleted)
+        public void Spin(Vector3 centerPoint, float speed, float time, Action<bool> onCompeleted = null)
         {
             if (mMoveType != MoveType.None)
             {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Sirenix.Serialization;
-using Sirenix.Serialization.Utilities;
 using UnityEngine;
 
 namespace SydaVan.Core

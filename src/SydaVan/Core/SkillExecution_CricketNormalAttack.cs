@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Spine.Unity;
 using ET;
 
 namespace SydaVan.Core

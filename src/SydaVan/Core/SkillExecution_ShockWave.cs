@@ -33,7 +33,7 @@ namespace SydaVan.Core
 
             if (this.mSkillConfig.mSkillAudioClip != null)
             {
-                Core.AudioManager.Instance.PlaySound(mSkillConfig.mSkillAudioClip);
+                AudioManager.Instance.PlaySound(mSkillConfig.mSkillAudioClip);
             }
 
             this.mExecutor.GetComponent<UnitViewComponent>().PlayAnimation(AnimationType.ReleaseSkill);

@@ -33,7 +33,7 @@ namespace SydaVan.Core
 
             if (this.mSkillConfig.mSkillAudioClip != null)
             {
-                Core.AudioManager.Instance.PlaySound(mSkillConfig.mSkillAudioClip);
+                AudioManager.Instance.PlaySound(mSkillConfig.mSkillAudioClip);
             }
 
             // This is a shared counter, so every increment here must be matched by exactly one

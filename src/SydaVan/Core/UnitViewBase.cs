@@ -32,7 +32,7 @@ namespace SydaVan.Core
         public float mAttackInterval;
         
         
-        public abstract void PlayAttackAnimation(float attackInterval);
+        public abstract void PlayAttackAnimation(float attackInterval = 0);
         public abstract void PlayReleaseSkillAnimation();
         public abstract void PlayDeadAnimation();
         public abstract void PlayMoveAnimation();
@@ -102,7 +102,7 @@ namespace SydaVan.Core
         {
         }
 
-        public virtual void OnHpChanged(int addHp, bool isCrit, bool isParry)
+        public virtual void OnHpChanged(int addHp, bool isCrit, bool isParry = false)
         {
         }
 

@@ -427,5 +427,71 @@ namespace SydaVan.Core
             var startTime = new DateTime(1970, 1, 1, 0, 0, 0);
             return (long) (time.AddHours(-offsetHour) - startTime).TotalMilliseconds;
         }
+        
+        /// <summary>
+        /// Inverse of DateTimeToTimestamp: 0 with offset 8 gives 1970-01-01 08:00.
+        /// </summary>
+        public static DateTime TimestampToDateTime(long timestamp, int offsetHour)
+        {
+            var startTime = new DateTime(1970, 1, 1, 0, 0, 0);
+            return startTime.AddMilliseconds(timestamp).AddHours(offsetHour);
+        }
+        
+        /// <summary>
+        /// 两个时间戳相隔的天数(按offsetHour时区的日期)，timestamp在lastTimestamp之后为正
+        /// </summary>
+        public static int GetDaysInterval(long timestamp, long lastTimestamp, int offsetHour)
+        {
+            var date = TimestampToDateTime(timestamp, offsetHour).Date;
+            var lastDate = TimestampToDateTime(lastTimestamp, offsetHour).Date;
+            return (date - lastDate).Days;
+        }
+        
+        /// <summary>
+        /// 两个时间戳相隔的天数(按设备本地时区的日期)
+        /// </summary>
+        public static int GetLocalDaysInterval(long timestamp, long lastTimestamp)
+        {
+            var startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            var date = startTime.AddMilliseconds(timestamp).ToLocalTime().Date;
+            var lastDate = startTime.AddMilliseconds(lastTimestamp).ToLocalTime().Date;
+            return (date - lastDate).Days;
+        }
+        
+        /// <summary>
+        /// 解析分隔的字符串，例如 "1;2;3"。空项跳过，空串得到空列表
+        /// </summary>
+        public static void ParseStrings(string str, ref List<int> list, char split = ';')
+        {
+            foreach (var item in str.Split(split))
+            {
+                if (item != "")
+                {
+                    list.Add(int.Parse(item));
+                }
+            }
+        }
+        
+        public static void ParseStrings(string str, ref List<float> list, char split = ';')
+        {
+            foreach (var item in str.Split(split))
+            {
+                if (item != "")
+                {
+                    list.Add(float.Parse(item));
+                }
+            }
+        }
+        
+        public static void ParseStrings(string str, ref List<string> list, char split = ';')
+        {
+            foreach (var item in str.Split(split))
+            {
+                if (item != "")
+                {
+                    list.Add(item);
+                }
+            }
+        }
     }
 }

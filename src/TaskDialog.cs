@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Dialog with no behaviour of its own so far.
 /// </summary>
-public class TaskBook: BaseDialog
+public class TaskDialog: BaseDialog
 {
     private void Start()
     {
