@@ -127,6 +127,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, tween and timer: a test starts from nothing.</summary>
         public static void Reset()
         {
+            s_DeferDepth = 0;
+            foreach (GameObject go in s_Objects.ToArray())
+            {
+                if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyNow(go);
+            }
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
