@@ -1,9 +1,15 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Config
 {
     public static string VERSION_LANGUARE = "ZH";
     public static bool NTP_CHECK_ENBALE = true;
+    /// <summary>
+    /// Every server here is queried on its own thread at once; whichever answers first sets the
+    /// offset and ends the wait.
+    /// </summary>
+    public static List<string> NTP_SERVER_URL_LIST = new List<string>() { "ntp.aliyun.com", "time.windows.com" };
     /// <summary>
     /// Hours ahead of UTC used for the game's local time.
     /// </summary>

@@ -12,12 +12,6 @@ public class WorldTimeManager : MonoBehaviour
 {
   public static WorldTimeManager Instance = null;
 
-  /// <summary>
-  /// Every server here is queried on its own thread at once; whichever answers first sets the
-  /// offset and ends the wait.
-  /// </summary>
-  static List<string> NTP_SERVER_URL_LIST = new List<string>() { "ntp.aliyun.com", "time.windows.com" };
-
   bool mWorldTimeValid = false;
   /// <summary>
   /// Milliseconds to add to the device clock to get network time.
@@ -71,7 +65,7 @@ public class WorldTimeManager : MonoBehaviour
 
     //开启线程获取Ntp
     mGetTimeThreads = new List<Thread>();
-    foreach (string url in NTP_SERVER_URL_LIST)
+    foreach (string url in Config.NTP_SERVER_URL_LIST)
     {
       mGetTimeThreads.Add(GetNetworkTime(url));
     }
@@ -96,11 +90,11 @@ public class WorldTimeManager : MonoBehaviour
     //重置线程
     if (mGetTimeThreads != null)
     {
-      // Slower threads still blocked on their socket are stopped so that a late answer cannot
-      // overwrite the flags later.
+      // Slower threads are interrupted; one still blocked on its socket ends at its receive
+      // timeout.
       foreach (Thread thread in mGetTimeThreads)
       {
-        thread.Abort();
+        thread.Interrupt();
       }
       mGetTimeThreads = null;
     }

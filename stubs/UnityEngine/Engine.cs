@@ -110,6 +110,12 @@ namespace UnityEngine
             SendToRunning("LateUpdate");
             RunCoroutines(true);
             ProcessDestroys();
+            // A coroutine waiting on a condition may be waiting on the outside world (an answer on
+            // another thread): while one does, a frame takes its real time.
+            if (s_Coroutines.Any(co => !co.m_Done && co.m_Stack.Count > 0 && co.m_Stack.Peek() is CustomYieldInstruction))
+            {
+                System.Threading.Thread.Sleep((int)(FrameTime * 1000));
+            }
         }
 
         /// <summary>Sends a message with arguments to every live behaviour (e.g. OnApplicationFocus).</summary>
@@ -779,7 +785,9 @@ namespace UnityEngine
 
         /// <summary>
         /// Gives the null serialized references of a behaviour made by a scene builder or Resources.Load
-        /// a blank placeholder of their type, standing in for what the scene or prefab held.
+        /// a blank placeholder of their type, standing in for what the scene or prefab held: a child
+        /// object carrying the component (its own references filled the same way, three deep at most),
+        /// a blank asset, an empty array or list.
         /// </summary>
         static void FillPlaceholders(MonoBehaviour mb)
         {
@@ -805,6 +813,13 @@ namespace UnityEngine
             if (type == typeof(Transform) || type == typeof(RectTransform)) return Child(owner, name).transform;
             if (typeof(Component).IsAssignableFrom(type))
             {
+                // A scene holds one of each of the game's scripts: a reference to a script the scene
+                // already has points to it.
+                if (IsGameType(type) && !owner.gameObject.m_IsAsset)
+                {
+                    MonoBehaviour held = s_Behaviours.FirstOrDefault(b => !b.m_Destroyed && b != owner && type.IsInstanceOfType(b));
+                    if (held != null) return held;
+                }
                 if (type.IsAbstract || depth >= 3) return null;
                 Component c = Child(owner, name).AddComponent(type);
                 if (c is MonoBehaviour child) s_FillDepth[child] = depth + 1;
