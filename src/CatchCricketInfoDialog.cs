@@ -84,10 +84,8 @@ public class CatchCricketInfoDialog : BaseDialog
         //金色罩子
         if (isSuperCage)
         {
-            // Index 1 is used for the super cage, though the array comment lists index 1 as the
-            // normal cage.
-            this.mLongziIcon.sprite = this.mCageSprites[1];
-            this.mLongzi1.GetComponent<Image>().sprite = this.mCageSprites[1];
+            this.mLongziIcon.sprite = this.mCageSprites[0];
+            this.mLongzi1.GetComponent<Image>().sprite = this.mCageSprites[0];
         }
         
         if (!mIsFinish)

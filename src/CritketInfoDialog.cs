@@ -87,8 +87,8 @@ public class CritketInfoDialog : BaseDialog
     }
 
     /// <summary>
-    /// Watching costs 3 watch points. When fewer remain, the player is offered a reward ad, and the
-    /// request is sent only after the ad completes.
+    /// Watching spends watch points. When fewer than 3 remain, the player is offered a reward ad
+    /// instead, which restores them once it completes.
     /// </summary>
     void WatchCricket()
     {
@@ -108,7 +108,9 @@ public class CritketInfoDialog : BaseDialog
             return;
         }
 
-        WatchCricketOK();
+        ApiHelper.WatchCricketInfo(UserModel.Instance.mGameLevelInfo.levelID, (errCode) =>
+        {
+        });
     }
     public void ButtonClick(string parameter)
     {

@@ -104,6 +104,7 @@ public class MainScene : CustomBehaviour,IMessageHandler
 
     protected override void Update()
     {
+        base.Update();
         mCurFlyIntervalTimer -= Time.deltaTime;
         if (mCurFlyIntervalTimer <= 0)
         {

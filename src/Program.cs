@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -11,7 +12,7 @@ using UnityEngine.UI;
 /// The host's part of starting the game, which Unity plays from its scene files: builds the four
 /// scenes' objects, loads StartScene, runs frames, and reads typed commands that stand in for taps:
 /// tap Component[#n] Method [arg] | set Component[#n] field value | click GameObject |
-/// focus true|false | frames N | show | quit
+/// drag GameObject x1 y1 x2 y2 | focus true|false | frames N | show | quit
 /// </summary>
 public static class Program
 {
@@ -67,18 +68,20 @@ public static class Program
         Add<ReflashDataManager>("ReflashDataManager", root);
         Add<AudioManager>("AudioManager", root);
         Add<AdManager>("AdManager", root);
-        Add<SaveDataComponent>("SaveDataComponent", root);
+        // CommonEvent notes the time of leaving before SaveDataComponent saves on the same focus loss.
         Add<CommonEvent>("CommonEvent", root);
+        Add<SaveDataComponent>("SaveDataComponent", root);
         AddCamera();
 
-        Transform canvas = Add<Canvas>("Canvas", root).transform;
+        var canvas = (RectTransform)Add<Canvas>("Canvas", root).transform;
+        canvas.sizeDelta = new Vector2(Screen.width, Screen.height);
         var loading = Add<LoadingComponent>("LoadingComponent", canvas);
         loading.mRootNode = new GameObject("mRootNode");
         loading.mRootNode.transform.SetParent(loading.transform, false);
         loading.mStartButton = Add<Button>("mStartButton", loading.mRootNode.transform).gameObject;
         loading.mStartButton.SetActive(false);
         Add<DialogManager>("DialogManager", canvas);
-        Add<GuideManager>("GuideManager", canvas);
+        BuildGuideManager(canvas);
         Add<PopComponent>("PopComponent", canvas);
         var tip = Add<TipComponent>("TipComponent", canvas);
         tip.mTipPrefab = new GameObject("TipPrefab");
@@ -86,8 +89,71 @@ public static class Program
         tip.mTipPrefab.SetActive(false);
         Add<Text>("TextName", tip.mTipPrefab.transform);
         Add<LoadingCricleComponent>("LoadingCricleComponent", canvas);
+        Add<ShowRewardComponent>("ShowRewardComponent", canvas);
         Add<TransitionScene>("TransitionScene", canvas);
         Add<EventSystem>("EventSystem", root);
+    }
+
+    /// <summary>The guide layer: masks, tip, dialogue, hand and the full-screen blocker, hidden until a step shows them.</summary>
+    static void BuildGuideManager(RectTransform canvas)
+    {
+        var guide = Add<GuideManager>("GuideManager", canvas);
+        ((RectTransform)guide.transform).sizeDelta = canvas.sizeDelta;
+        guide.mCricleMaskObject = Hidden(Add<CircleGuidance>("mCricleMaskObject", guide.transform)).gameObject;
+        guide.mCricleMaskObject.AddComponent<Image>();
+        guide.mRectMaskObject = Hidden(Add<RectGuidance>("mRectMaskObject", guide.transform)).gameObject;
+        guide.mRectMaskObject.AddComponent<Image>();
+        guide.mOperationMask = Hidden(Add<Image>("mOperationMask", guide.transform)).gameObject;
+        guide.mTipCtrl = Hidden(Add<TipCtrl>("mTipCtrl", guide.transform));
+        guide.mDialogueGuideCtrl = Hidden(Add<GuideDialogue>("mDialogueGuideCtrl", guide.transform));
+        guide.mGuideHand = Hidden(Add<GuideHand>("mGuideHand", guide.transform));
+    }
+
+    /// <summary>A guide step as a scene's GuideCtrl holds it: its row in Guide.csv, its kind, the scene calls it makes.</summary>
+    static GuideItem Step(int group, int index, GuideType type, UnityAction onStart = null, UnityAction onEnd = null, float delay = 0)
+    {
+        var item = new GuideItem()
+        {
+            mGuideID = group,
+            mGuideIndex = index,
+            mGuideType = type,
+            mDelayTime = delay,
+            mOnGuideStart = new UnityEvent(),
+            mOnGuideEnd = new UnityEvent(),
+        };
+        if (onStart != null)
+        {
+            item.mOnGuideStart.AddListener(onStart);
+        }
+        if (onEnd != null)
+        {
+            item.mOnGuideEnd.AddListener(onEnd);
+        }
+        return item;
+    }
+
+    /// <summary>A drag step: drag the marker at from (a screen point) to the one at to.</summary>
+    static GuideItem DrawStep(int group, int index, Transform canvas, Vector3 from, Vector3 to, UnityAction onStart, UnityAction onEnd)
+    {
+        GuideItem item = Step(group, index, GuideType.Draw, onStart, onEnd);
+        item.mClickImage = Add<Image>("GuideDraw" + group + "_" + index, canvas);
+        item.mClickImage.transform.position = from;
+        item.mDrawStart = item.mClickImage.gameObject;
+        item.mDrawEnd = new GameObject("GuideDrawEnd" + group + "_" + index);
+        item.mDrawEnd.transform.SetParent(canvas, false);
+        item.mDrawEnd.transform.position = to;
+        return item;
+    }
+
+    static void AddGuides(params GuideItem[] steps)
+    {
+        Add<GuideCtrl>("GuideCtrl").mGuideList = steps.ToList();
+    }
+
+    static T Hidden<T>(T component) where T : Component
+    {
+        component.gameObject.SetActive(false);
+        return component;
     }
 
     static void BuildMainScene()
@@ -97,22 +163,168 @@ public static class Program
         main.mOnHookSprites = Enumerable.Range(0, 4).Select(i => new Sprite { name = "onhook" + i }).ToArray();
     }
 
+    /// <summary>
+    /// The catch round. World units: the camera shows x -5.4..5.4, y -9.6..9.6 (0.01 a screen pixel).
+    /// The cage waits at (0, -7); a throw lands where CastController's last dot is: for a drag of
+    /// (dx, dy) pixels, at (0.1046 dx, 0.1046 dy - 27.76) from the cage. The call points of each catch
+    /// scene are the landings of the drags (-30, 360), (30, 360), (20, 380) and (-4, 400); the last one
+    /// takes the start guide's calls and its scripted throw (CastController.EndGuideIndex).
+    /// </summary>
     static void BuildCatchCricketScene()
     {
         AddCamera();
-        Add<CatchCricketScene>("CatchCricketScene");
+        var scene = Add<CatchCricketScene>("CatchCricketScene");
         var dialog = Add<CatchDialog>("CatchDialog");
-        dialog.mVoiceWidget = new GameObject("VoiceWidget");
-        dialog.mVoiceWidget.transform.SetParent(dialog.transform, false);
-        dialog.mVoiceWidget.SetActive(false);
-        dialog.mVoiceWidget.AddComponent<VoiceCtrl>();
+        dialog.mCatchCricketScene = scene;
+        // The call template is a prefab in Unity, out of the scene: here an active object under a
+        // hidden holder, so that its copies are active.
+        Transform templates = Node("Templates", dialog.transform);
+        templates.gameObject.SetActive(false);
+        dialog.mVoiceWidget = Node("VoiceWidget", templates).gameObject;
+        dialog.mVoiceWidget.AddComponent<Animator>();
+        var voice = dialog.mVoiceWidget.AddComponent<VoiceCtrl>();
+        voice.mVoice = Add<SpriteRenderer>("Ring", voice.transform);
+        voice.mVoice.gameObject.SetActive(false);
+        voice.mSelectObj = Node("Select", voice.transform).gameObject;
+        voice.mSelectObj.SetActive(false);
+
+        // One root per catch scene (by ID), shown by CatchDialog, holding its call points.
+        Vector3[] points = { new Vector3(-3.1f, 2.9f), new Vector3(3.1f, 2.9f), new Vector3(2.1f, 5f), new Vector3(-0.4f, 7.1f) };
+        dialog.mSceneRoots = new List<Transform>();
+        dialog.mScenePoints = new List<Transform>();
+        dialog.mSceneNameSprite = new Sprite[4];
+        for (int i = 0; i < 4; i++)
+        {
+            Transform root = Node("Scene" + (i + 1), scene.transform);
+            root.gameObject.SetActive(false);
+            Transform pointRoot = Node("Points", root);
+            for (int n = 0; n < points.Length; n++)
+            {
+                Node("point" + (n + 1) + "_click", pointRoot).position = points[n];
+            }
+            dialog.mSceneRoots.Add(root);
+            dialog.mScenePoints.Add(pointRoot);
+            dialog.mSceneNameSprite[i] = new Sprite { name = "sceneName" + (i + 1) };
+        }
+
+        // The round's UI: the timer bar and the super cage light sit in roots the guide hides.
+        dialog.mCatchProgress = Add<Image>("mCatchProgress", Node("ProgressRoot", dialog.transform));
+        dialog.mButtonClose = Add<Button>("mButtonClose", dialog.transform).gameObject;
+        dialog.mSuperCageButton = Add<Button>("mSuperCageButton", dialog.transform).gameObject;
+        dialog.mSuperCageLight = Add<Image>("mSuperCageLight", dialog.mSuperCageButton.transform);
+        dialog.mCatchCricketIcons = new Image[3];
+        for (int i = 0; i < dialog.mCatchCricketIcons.Length; i++)
+        {
+            dialog.mCatchCricketIcons[i] = Add<Image>("mCatchCricketIcon" + i, dialog.transform);
+            dialog.mCatchCricketIcons[i].gameObject.SetActive(false);
+        }
+
+        // The cage and the dots of its throw.
+        var cast = Add<CastController>("CastController");
+        cast.transform.position = new Vector3(0f, -7f);
+        cast.mCatchDialog = dialog;
+        dialog.mCastCtrl = cast;
+        cast.mCatchCastObj = Add<CastItemCtrl>("Cage", cast.transform);
+        cast.mCatchCastObj.mCageSprites = new[] { new Sprite { name = "cageGold" }, new Sprite { name = "cageNormal" } };
+        cast.mDotParentRoot = Node("Dots", cast.transform).gameObject;
+        cast.mDotObj = Add<SpriteRenderer>("Dot", cast.mDotParentRoot.transform).gameObject;
     }
 
+    static Transform Node(string name, Transform parent)
+    {
+        Transform node = new GameObject(name).transform;
+        node.SetParent(parent, false);
+        return node;
+    }
+
+    /// <summary>
+    /// The battle view (start points, the cricket template with its unit data), the battle dialog
+    /// with its HUD and round banner, and the QTE layer.
+    /// </summary>
     static void BuildBattleScene()
     {
         AddCamera();
-        Add<BattleScene>("BattleScene");
-        Add<BattleDialog>("BattleDialog");
+        var scene = Add<BattleScene>("BattleScene");
+        Transform templates = Node("Templates", scene.transform);
+        templates.gameObject.SetActive(false);
+        scene.mBattleRoot = Node("mBattleRoot", scene.transform).gameObject;
+        // The crickets face each other: rotation 0 looks up.
+        scene.mSelfStartPosition = Node("mSelfStartPosition", scene.mBattleRoot.transform, new Vector3(0, -2, 0), 0).gameObject;
+        scene.mEnemyStartPosition = Node("mEnemyStartPosition", scene.mBattleRoot.transform, new Vector3(0, 2, 0), 180).gameObject;
+        scene.mCricketPrefab = CricketPrefab(templates);
+
+        var dialog = Add<BattleDialog>("BattleDialog");
+        dialog.mSelfCrickets = Enumerable.Range(0, 3).Select(i => CricketSlot("mSelfCricket" + i, dialog.transform)).ToList();
+        dialog.mEnemyCrickets = Enumerable.Range(0, 3).Select(i => CricketSlot("mEnemyCricket" + i, dialog.transform)).ToList();
+        dialog.mBattleScaleSprites = Sprites("mBattleScale", 3);
+        var anim = Add<BattleDialogAnim>("mBattleDialogAnim", dialog.transform);
+        anim.mBattleRoot = scene.mBattleRoot;
+        anim.mReadyRoundSprite = Sprites("mReadyRound", 3);
+        dialog.mBattleDialogAnim = anim;
+        scene.mBattleDialogAnim = anim;
+        scene.mQteManagerCtrl = Qte(dialog.transform, templates);
+    }
+
+    static Transform Node(string name, Transform parent, Vector3 position = default, float angle = 0)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = position;
+        go.transform.localEulerAngles = new Vector3(0, 0, angle);
+        return go.transform;
+    }
+
+    static Sprite[] Sprites(string name, int count) => Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
+
+    /// <summary>The cricket the battle instantiates: its view, body, and the unit data the asset held (skills, AI, timings).</summary>
+    static GameObject CricketPrefab(Transform parent)
+    {
+        var view = Add<GameUnitView>("mCricketPrefab", parent);
+        view.gameObject.AddComponent<Rigidbody2D>();
+        view.gameObject.AddComponent<CircleCollider2D>();
+        byte[] data = Resources.Load<TextAsset>("Data/Unit_Cricket").bytes;
+        view.mUnitData = Sirenix.Serialization.SerializationUtility.DeserializeValue<SydaVan.Core.UnitDataObject>(data, Sirenix.Serialization.DataFormat.JSON);
+        return view.gameObject;
+    }
+
+    /// <summary>A lineup slot, as the dialogs' prefabs hold it.</summary>
+    static CricketItem CricketSlot(string name, Transform parent)
+    {
+        var item = GameObject.Instantiate(Resources.Load<GameObject>("UI/MyCricket/CricketItem"), parent).GetComponent<CricketItem>();
+        item.name = name;
+        return item;
+    }
+
+    /// <summary>The QTE layer, hidden until a level opens it: tap spots, the three lineup crickets, the tap point and power popup templates.</summary>
+    static QteManagerCtrl Qte(Transform parent, Transform templates)
+    {
+        var qte = Add<QteManagerCtrl>("QteManagerCtrl", parent);
+        qte.gameObject.AddComponent<Animator>();
+        qte.gameObject.SetActive(false);
+        // By score: full, good, low.
+        qte.mIconSprites = Sprites("mIcon", 3);
+        qte.mIconBgSprites = Sprites("mIconBg", 3);
+        qte.mCricketFaceSprites = Sprites("mCricketFace", 3);
+        qte.mPointsRoot = Node("mPointsRoot", qte.transform);
+        for (int i = 0; i < 9; i++)
+        {
+            Node("Point" + i, qte.mPointsRoot, new Vector3(-300 + i % 3 * 300, -300 + i / 3 * 300, 0));
+        }
+        qte.mCricketImages = Enumerable.Range(0, 3).Select(i =>
+        {
+            var image = Add<Image>("mCricketImage", Node("Cricket" + i, qte.transform, new Vector3(-300 + i * 300, 600, 0)));
+            image.sprite = new Sprite { name = "mCricketImage" + i };
+            return image;
+        }).ToArray();
+        var tap = Add<QteTapCtrl>("mTapPoint", templates);
+        // Click, Batter.
+        tap.mIconSprites = Sprites("mIcon", 2);
+        tap.mCircleSprites = Sprites("mCircle", 2);
+        qte.mTapPoint = tap.gameObject;
+        qte.mShowPowerAdd = Node("mShowPowerAdd", templates).gameObject;
+        Add<Text>("AddCount", qte.mShowPowerAdd.transform);
+        Add<Image>("Face", qte.mShowPowerAdd.transform);
+        return qte;
     }
 
     // ---- commands ----
@@ -141,6 +353,19 @@ public static class Program
                     break;
                 }
                 EventSystem.Click(go, go.transform.position);
+                Engine.Frame();
+                break;
+            case "drag":
+                // drag GameObject x1 y1 x2 y2: a pointer drag on the object from one screen point to another.
+                string[] drag = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                GameObject dragged = GameObject.Find(drag[1]);
+                if (dragged == null)
+                {
+                    Debug.LogWarning("no object " + drag[1]);
+                    break;
+                }
+                float[] p = drag.Skip(2).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+                EventSystem.Drag(dragged, new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
                 Engine.Frame();
                 break;
             case "focus":

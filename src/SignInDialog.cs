@@ -46,10 +46,12 @@ public class SignInDialog : BaseDialog
                 break;
             case "reward":              // 一键领取
 
-                // The callback rebuilds every day without checking errCode, so the list redraws
-                // even when the request failed.
                 ApiHelper.UpdateSignIn(errCode => 
                 {
+                    if (errCode != 0)
+                    {
+                        return;
+                    }
                     InitUI();
 
                     DialogManager.Instance.AddTipDialog("领取成功");

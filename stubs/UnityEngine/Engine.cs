@@ -804,7 +804,7 @@ namespace UnityEngine
             }
         }
 
-        static object Placeholder(Type type, string name, MonoBehaviour owner, int depth)
+        internal static object Placeholder(Type type, string name, MonoBehaviour owner, int depth)
         {
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);

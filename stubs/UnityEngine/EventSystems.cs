@@ -59,6 +59,7 @@ namespace UnityEngine.EventSystems
         public static void Click(GameObject target, Vector2 screenPosition)
         {
             var data = new PointerEventData(null) { position = screenPosition, pressPosition = screenPosition, pointerPress = target };
+            Input.mousePosition = screenPosition;
             Raise<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             Raise<IPointerUpHandler>(target, h => h.OnPointerUp(data));
             Raise<IPointerClickHandler>(target, h => h.OnPointerClick(data));
@@ -68,9 +69,11 @@ namespace UnityEngine.EventSystems
         public static void Drag(GameObject target, Vector2 from, Vector2 to)
         {
             var data = new PointerEventData(null) { position = from, pressPosition = from, pointerPress = target };
+            Input.mousePosition = from;
             Raise<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             Raise<IBeginDragHandler>(target, h => h.OnBeginDrag(data));
             data.position = to;
+            Input.mousePosition = to;
             data.delta = to - from;
             Raise<IDragHandler>(target, h => h.OnDrag(data));
             Raise<IEndDragHandler>(target, h => h.OnEndDrag(data));

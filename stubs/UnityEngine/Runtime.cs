@@ -122,12 +122,15 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    /// <summary>No devices here: nothing is ever pressed. A tap is the call its button would make.</summary>
+    /// <summary>
+    /// No devices here: nothing is ever pressed. A tap is the call its button would make; the pointer
+    /// is where the last pointer event (EventSystem.Click/Drag) put it.
+    /// </summary>
     public static class Input
     {
         public static bool multiTouchEnabled { get; set; }
         public static int touchCount => 0;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; internal set; }
         public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index));
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
@@ -206,8 +209,9 @@ namespace UnityEngine
 
     /// <summary>
     /// Resources.Load: a text file under Resources/ beside the program as a TextAsset; for a path whose
-    /// last segment names a MonoBehaviour class, a prefab carrying that component; Sprite, AudioClip
-    /// and Material as blank placeholders named by the path. Anything else is not there (null).
+    /// last segment names a MonoBehaviour class or that has a prefab file (&lt;path&gt;.prefab, see
+    /// PrefabFile), a prefab carrying that component and what the file holds; Sprite, AudioClip and
+    /// Material as blank placeholders named by the path. Anything else is not there (null).
     /// </summary>
     public static class Resources
     {
@@ -249,20 +253,28 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>The non-abstract class named so that derives from baseType, in the game (or the engine too).</summary>
+        internal static Type FindClass(string name, Type baseType, bool engineToo) => AppDomain.CurrentDomain.GetAssemblies()
+            .Where(a => (engineToo || a != typeof(Engine).Assembly) && !a.IsDynamic)
+            .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
+            .FirstOrDefault(t => t.Name == name && baseType.IsAssignableFrom(t) && !t.IsAbstract);
+
+        internal static string PrefabPath(string path) => Path.Combine(Folder, path + ".prefab");
+
+        /// <summary>The prefab carries the class named like the path's last segment, and what Resources/&lt;path&gt;.prefab holds.</summary>
         static GameObject LoadPrefab(string path)
         {
             string className = path.Substring(path.LastIndexOf('/') + 1);
-            Type script = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a != typeof(Engine).Assembly && !a.IsDynamic)
-                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
-                .FirstOrDefault(t => t.Name == className && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
-            if (script == null) return null;
+            Type script = FindClass(className, typeof(MonoBehaviour), false);
+            string file = PrefabPath(path);
+            if (script == null && !File.Exists(file)) return null;
             Engine.s_MakingAsset = true;
             Engine.BeginDefer(true);
             try
             {
                 var prefab = new GameObject(className);
-                prefab.AddComponent(script);
+                if (script != null) prefab.AddComponent(script);
+                if (File.Exists(file)) PrefabFile.Apply(prefab, file);
                 return prefab;
             }
             finally

@@ -17,8 +17,11 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
+        [SerializeField] Material m_Material;
         public bool raycastTarget = true;
+
+        /// <summary>Without one of its own, a graphic draws with a default material.</summary>
+        public Material material { get => m_Material ?? (m_Material = new Material()); set => m_Material = value; }
 
         public RectTransform rectTransform => (RectTransform)transform;
         public Canvas canvas => GetComponentInParent<Canvas>();

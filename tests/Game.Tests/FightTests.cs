@@ -1,0 +1,317 @@
+using System.Linq;
+using SydaVan.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Fights: the level map, the lineup, the battle to a winner and its rewards, tapped through the
+// handlers the prefab buttons call.
+public class FightTests
+{
+    /// <summary>A player past the start guide and the QTE's, in the main scene, with these crickets caught.</summary>
+    static void EnterMain(params string[] crickets)
+    {
+        GameRun.Boot();
+        GameRun.FinishStartGuide();
+        ApiHelper.AddFinishedGuideGroupID(8, null);
+        GameRun.Enter(Constant.MAIN_SCENE);
+        foreach (string id in crickets)
+        {
+            ApiHelper.GetCricketsById(id);
+        }
+    }
+
+    static void Tap(string component, string method, string arg = null)
+    {
+        Program.Tap(component, method, arg);
+        Engine.RunFrames(5);
+    }
+
+    static bool OnScreen(string text) =>
+        Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Text>()?.text == text);
+
+    /// <summary>The lineup of the current level, through the fight button and the level map.</summary>
+    static ReadyBattleDialog OpenLineup()
+    {
+        Tap("MainUiDialog", "ButtonClick", "fight");
+        Tap("GameLevelDialog", "ButtonClick", "startFight");
+        return GameRun.Open<ReadyBattleDialog>();
+    }
+
+    static void StartFight()
+    {
+        Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.BATTLE_SCENE, 500), "the battle never loaded");
+    }
+
+    /// <summary>Runs the rounds until the result screen has played in.</summary>
+    static GameOverDialog FightToTheEnd()
+    {
+        Assert.True(Engine.RunUntil(() => GameRun.Open<GameOverDialog>() != null, 30000), "the fight never ended");
+        GameOverDialog over = GameRun.Open<GameOverDialog>();
+        Assert.True(Engine.RunUntil(() => over.mAnimCtrl.mAnimIsPlayEnd, 500));
+        return over;
+    }
+
+    static void BackToMain()
+    {
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.MAIN_SCENE, 500), "never back in the main scene");
+        Engine.RunFrames(50);
+    }
+
+    [Fact]
+    public void TheLevelMapOpensTheLineupOnlyFromTheCurrentLevel()
+    {
+        EnterMain("1001", "1003", "1005");
+        Tap("MainUiDialog", "ButtonClick", "fight");
+        Assert.Equal(new[] { "第1关", "第2关", "第3关", "第4关" }, Engine.Objects.Where(go => go.activeInHierarchy)
+            .Select(go => go.GetComponent<GameLevelItem>()).Where(i => i != null).Select(i => i.mLevelName.text));
+
+        Tap("GameLevelItem#1", "ButtonClick");
+        Assert.True(OnScreen("请先通关上一个关卡"));
+        Assert.Null(GameRun.Open<ReadyBattleDialog>());
+
+        Tap("GameLevelItem#0", "ButtonClick");
+        Assert.Null(GameRun.Open<GameLevelDialog>());
+        Assert.Equal("第1关", GameRun.Open<ReadyBattleDialog>().mLevelName.text);
+    }
+
+    [Fact]
+    public void ClearingTheLastLevelOfAGroupShowsItsPageAndTheNextGroupsPage()
+    {
+        EnterMain();
+        ApiHelper.PassGameLevel();
+        ApiHelper.PassGameLevel();
+        ApiHelper.PassGameLevel();
+        Tap("MainUiDialog", "ButtonClick", "fight");
+        Tap("GameLevelDialog", "ButtonClick", "close");
+        ApiHelper.PassGameLevel();
+
+        Tap("MainUiDialog", "ButtonClick", "fight");
+        GameLevelPage[] pages = GameRun.Open<GameLevelDialog>().mPageRoot.GetComponentsInChildren<GameLevelPage>();
+        Assert.Equal(2, pages.Length);
+        Assert.Equal(8, pages.Sum(p => p.GetComponentsInChildren<GameLevelItem>().Length));
+        Assert.Equal(5, UserModel.Instance.mFightingLevelID);
+    }
+
+    [Fact]
+    public void TheLineupSwapsSlotsAndTakesACricketPickedInBattleMode()
+    {
+        EnterMain("1001", "1003", "1005", "1011");
+        long[] caught = ServerData.Instance.mCrickets.Keys.ToArray();
+        ReadyBattleDialog ready = OpenLineup();
+        Assert.Equal(caught.Take(3), ready.mSelfCrickets.Select(c => c.mUid));
+
+        Tap("ReadyBattleDialog", "ButtonClick", "change12");
+        Assert.Equal(caught[1], UserModel.Instance.mOnWarCrickets[0].UID);
+        Assert.Equal(caught[0], UserModel.Instance.mOnWarCrickets[1].UID);
+
+        ready.mSelfCrickets[0].ButtonClick();
+        Engine.RunFrames(5);
+        Assert.Equal("1/20", GameRun.Open<MyCricketDialog>().mCricketNumber.text);
+        Tap("MyCricketDialog", "ButtonClick", "onWar");
+        Engine.RunFrames(50);
+        Assert.Equal(caught[3], UserModel.Instance.mOnWarCrickets[0].UID);
+        Assert.Equal(caught[3], ready.mSelfCrickets[0].mUid);
+        Assert.Null(GameRun.Open<MyCricketDialog>());
+    }
+
+    [Fact]
+    public void WatchingAnEnemySpendsTheWatchValue()
+    {
+        EnterMain("1001", "1003", "1005");
+        OpenLineup().mEnemyCrickets[1].ButtonClick();
+        Engine.RunFrames(5);
+        CritketInfoDialog info = GameRun.Open<CritketInfoDialog>();
+        Assert.Equal(UserModel.Instance.mGameLevelInfo.gameLevelCrickets[1].curHp.ToString(), info.mHp.text);
+        Assert.Equal("10", info.mWatchValue.text);
+
+        Tap("CritketInfoDialog", "ButtonClick", "watch");
+        Assert.Equal(5, UserModel.Instance.mGameLevelInfo.watchValue);
+    }
+
+    [Fact]
+    public void BoostingMoraleAfterTheVideoRaisesTheLineup()
+    {
+        EnterMain("1001", "1003", "1005");
+        ReadyBattleDialog ready = OpenLineup();
+        World.RunSeconds(11);
+        Tap("ReadyBattleDialog", "ButtonClick", "adsUpPower");
+        Tap("AdsTipDialog", "ButtonClick", "confirm");
+        World.RunSeconds(1);
+        Assert.True(UserModel.Instance.mIsBoostMorale);
+        Assert.False(ready.mBoostMoralerButton.activeSelf);
+        Assert.Equal("20%", ready.mSelfCrickets[0].mFightPowerChangeValue.text);
+    }
+
+    [Fact]
+    public void AFightIsRefusedWithoutThreeCricketsThatCanFight()
+    {
+        EnterMain("1001", "1003", "1005");
+        ServerData.Instance.mCrickets.Values.First().curFightAge = 0;
+        OpenLineup();
+        Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        Assert.True(OnScreen("请上阵3只蛐蛐"));
+        Engine.RunFrames(50);
+        Assert.Equal(Constant.MAIN_SCENE, Engine.ActiveScene);
+        Assert.False(ServerData.Instance.mFighting);
+    }
+
+    [Fact]
+    public void TwoCricketsFightARoundToAWinnerWithTheUnitFromTheDataFile()
+    {
+        EnterMain("1001", "1003", "1005");
+        OpenLineup();
+        StartFight();
+        Assert.True(Engine.RunUntil(() => BattleContext.Instance != null && BattleContext.Instance.mIsRunning, 1000));
+        UnitEntity[] units = BattleContext.Instance.mSelfTeamList.Concat(BattleContext.Instance.mEnemyTeamList).ToArray();
+        Assert.Equal(2, units.Length);
+        foreach (UnitEntity unit in units)
+        {
+            Assert.Equal("Skill_CricketNormalAttack", unit.mSkillList.Single().mSkillData.Id);
+            Assert.Equal(80, unit.mAttributeComponent[AttributeType.AttackDesire]);
+            Assert.Equal(0.5f, unit.mUnitViewComponent.GetRaduis());
+        }
+
+        Assert.True(Engine.RunUntil(() => UserModel.Instance.mOnWarCrickets[0].fightResult != FightCricketResult.None, 10000), "the round never ended");
+        BattleDialog hud = GameRun.Open<BattleDialog>();
+        bool won = UserModel.Instance.mOnWarCrickets[0].fightResult == FightCricketResult.Win;
+        Assert.StartsWith("0/", won ? hud.mEnemyHpText.text : hud.mSelfHpText.text);
+        Assert.Single(units, u => u.mIsDead);
+    }
+
+    [Fact]
+    public void TheSpeedButtonSpeedsTheBattleUpAndIsKept()
+    {
+        EnterMain("1001", "1003", "1005");
+        OpenLineup();
+        StartFight();
+        Assert.Equal(2f, BattleScene.Instance.mTimeScale);
+        Tap("BattleDialog", "ButtonTimeScale");
+        Assert.Equal(2.5f, BattleScene.Instance.mTimeScale);
+        Tap("BattleDialog", "ButtonTimeScale");
+        Assert.Equal(3f, BattleScene.Instance.mTimeScale);
+        Assert.Equal(2, UserModel.Instance.mBattleTimeScaleIndex);
+    }
+
+    [Fact]
+    public void TappingTheQtePointsFillsItAndPlaysTheMomentumEffect()
+    {
+        EnterMain("1011", "1011", "1011");
+        ApiHelper.PassGameLevel();
+        ApiHelper.PassGameLevel();
+        OpenLineup();
+        StartFight();
+        QteManagerCtrl qte = BattleScene.Instance.mQteManagerCtrl;
+        Assert.True(qte.gameObject.activeSelf);
+        for (int i = 0; i < 1000 && BattleContext.Instance == null; i++)
+        {
+            QteTapCtrl point = Engine.Objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<QteTapCtrl>()).FirstOrDefault(p => p != null);
+            point?.ButtonClick();
+            Engine.RunFrames(3);
+        }
+        Assert.True(BattleScene.Instance.mQiShiParticle.isPlaying);
+        Assert.Equal(3, Engine.Objects.Count(go => go.activeInHierarchy && go.name == "AddCount"));
+    }
+
+    [Fact]
+    public void AFightWonOnTheMajorityPassesTheLevelAndPaysItsReward()
+    {
+        EnterMain("1011", "1011", "1011");
+        OpenLineup();
+        StartFight();
+        GameOverDialog over = FightToTheEnd();
+        Assert.Equal(FightCricketResult.Win, GameFunction.GetBattleResult());
+        Assert.Equal("+100", over.mGoldValue.text);
+        Assert.Equal(2, UserModel.Instance.mGameLevelInfo.levelID);
+        // Each fighter paid a fight age (unless its building spared it) and won back half the hp it
+        // lost; the third never fought.
+        foreach (OnWarCricketInfo slot in ServerData.Instance.mOnWarCrickets.Values)
+        {
+            MyCricketInfo cricket = ServerData.Instance.mCrickets[slot.UID];
+            int maxHp = cricket.GetRealData().maxHp;
+            bool fought = slot.index < 2;
+            Assert.Equal(fought ? FightCricketResult.Win : FightCricketResult.None, slot.fightResult);
+            Assert.Equal(cricket.maxFightAge - (fought && !slot.isPrevent ? 1 : 0), cricket.curFightAge);
+            Assert.Equal(System.Math.Min(maxHp, maxHp - slot.bloodLoss + slot.bloodLoss / 2), cricket.curHp);
+        }
+
+        long gold = UserModel.Instance.mGold;
+        Tap("GameOverDialog", "ButtonClick", "gold1");
+        BackToMain();
+        Assert.Equal(gold + 100, UserModel.Instance.mGold);
+        Assert.NotNull(GameRun.Open<GameLevelDialog>());
+    }
+
+    [Fact]
+    public void TheTripleRewardIsPaidAfterTheVideo()
+    {
+        EnterMain("1011", "1011", "1011");
+        OpenLineup();
+        StartFight();
+        FightToTheEnd();
+        World.RunSeconds(11);
+        long gold = UserModel.Instance.mGold;
+        Tap("GameOverDialog", "ButtonClick", "gold3");
+        BackToMain();
+        Assert.Equal(gold + 300, UserModel.Instance.mGold);
+        Assert.NotNull(GameRun.Open<GameLevelDialog>());
+    }
+
+    [Fact]
+    public void ALostFightAfterSkippingTheQteKeepsTheLevelAndLeadsToCatching()
+    {
+        EnterMain("1001", "1001", "1001");
+        for (int i = 0; i < 7; i++)
+        {
+            ApiHelper.PassGameLevel();
+        }
+        OpenLineup();
+        // Outmatched, the lineup is offered a morale boost first; declining still starts the fight.
+        Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        Tap("AdsTipDialog", "ButtonClick", "cancle");
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.BATTLE_SCENE, 500));
+        Engine.RunFrames(20);
+        Tap("BattleDialog", "ButtonClick", "skipQTE");
+        Assert.False(BattleScene.Instance.mQteManagerCtrl.gameObject.activeSelf);
+
+        GameOverDialog over = FightToTheEnd();
+        Assert.Equal(FightCricketResult.Lose, GameFunction.GetBattleResult());
+        Assert.True(over.mLoseButtons.activeSelf);
+        Assert.False(over.mWinButtons.activeSelf);
+        Assert.Equal(8, UserModel.Instance.mGameLevelInfo.levelID);
+
+        Tap("GameOverDialog", "ButtonClick", "catch");
+        BackToMain();
+        Assert.NotNull(GameRun.Open<SelectCatchDialog>());
+    }
+
+    [Fact]
+    public void AProgressRewardIsReceivedOnceItsLevelIsPassed()
+    {
+        EnterMain();
+        ApiHelper.PassGameLevel();
+        ApiHelper.PassGameLevel();
+        Tap("MainUiDialog", "ButtonClick", "fight");
+        Tap("GameLevelDialog", "ButtonClick", "reward");
+        GameLevelRewardDialog rewards = GameRun.Open<GameLevelRewardDialog>();
+        Assert.True(rewards.mGameLevelRewardItems[0].mReceiveRoot.activeSelf);
+        Assert.True(rewards.mGameLevelRewardItems[1].mLockRoot.activeSelf);
+
+        long gold = UserModel.Instance.mGold;
+        rewards.mGameLevelRewardItems[0].ButtonClick();
+        Engine.RunFrames(5);
+        Assert.Equal("200", GameRun.Open<GameLevelReceiveRewardDialog>().mGoldValue.text);
+        Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
+        Assert.Equal(gold + 200, UserModel.Instance.mGold);
+        Assert.True(UserModel.Instance.mGameLevelProgressReward[1]);
+        Assert.False(rewards.mGameLevelRewardItems[0].mReceiveRoot.activeSelf);
+
+        // A second claim is refused.
+        rewards.mGameLevelRewardItems[0].ButtonClick();
+        Engine.RunFrames(5);
+        Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
+        Assert.Equal(gold + 200, UserModel.Instance.mGold);
+        Assert.True(OnScreen("已领取过奖励"));
+    }
+}

@@ -1,0 +1,295 @@
+using System;
+using System.Linq;
+using ByteDance.Union;
+using UnityEngine;
+using Xunit;
+
+// The main scene's jobs, tapped through the handlers the prefab buttons call.
+public class MainSceneTests
+{
+    /// <summary>A player past the start guide, with its three crickets, in the main scene.</summary>
+    static MainUiDialog EnterMain()
+    {
+        GameRun.Boot();
+        for (int i = 0; i < 3; i++)
+        {
+            ApiHelper.CatchCrickets(1);
+        }
+        GameRun.FinishStartGuide();
+        GameRun.Enter(Constant.MAIN_SCENE);
+        LGSDKCore.AppLogService.Events.Clear();
+        return GameRun.Open<MainUiDialog>();
+    }
+
+    /// <summary>Quits and starts again on the same device, up to the start button.</summary>
+    static void Restart()
+    {
+        Application.Quit();
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        ServerData.Instance = null;
+        UserModel.instance = null;
+        Program.Start();
+        Assert.True(Engine.RunUntil(() => GameRun.Started, 2000), "the start button never showed");
+    }
+
+    static bool Sent(string eventName, string part) =>
+        LGSDKCore.AppLogService.Events.Any(e => e.Key == eventName && e.Value.Contains(part));
+
+    static bool OnScreen(string text) =>
+        Engine.Objects.Any(go => go.activeInHierarchy && (go.GetComponent<UnityEngine.UI.Text>()?.text ?? "").StartsWith(text));
+
+    static void Tap(string component, string method, string arg = null)
+    {
+        Program.Tap(component, method, arg);
+        Engine.RunFrames(5);
+    }
+
+    [Fact]
+    public void BuildingsUpgradeForGoldRaiseTheCricketsHpAndAdvanceTheTask()
+    {
+        var main = EnterMain();
+        Tap("MainScene", "BuildingClick", "hp");
+        Assert.Null(GameRun.Open<BuildingUpGradeDialog>());
+        // The first two tasks claimed, the third asks for the health building at level 1.
+        Tap("MainUiDialog", "ButtonClick", "task");
+        Tap("TaskDialog", "ButtonClick", "reward");
+        Tap("MainUiDialog", "ButtonClick", "passLevel");
+        Tap("TaskDialog", "ButtonClick", "reward");
+        Tap("TaskDialog", "ButtonClick", "close");
+        MyCricketInfo cricket = ServerData.Instance.mCrickets.Values.First();
+        int hp = cricket.curHp;
+
+        Tap("MainScene", "BuildingClick", "hp");
+        Assert.NotNull(GameRun.Open<BuildingUpGradeDialog>());
+        Tap("BuildingItemCtrl", "ButtonClick");
+
+        Assert.Equal(550, UserModel.Instance.mGold);
+        Assert.Equal(1, UserModel.Instance.mBuildings[BuildingType.UpHp].level);
+        Assert.Equal("1", GameRun.Open<BuildingItemCtrl>().mLevel.text);
+        Assert.True(cricket.curHp > hp);
+        Assert.Equal("将养生堂升到1级 1/1", main.mTaskDes.text);
+        Assert.True(Sent("custom_event_upgradebuilding", "UpHp"));
+    }
+
+    [Fact]
+    public void AnUpgradeIsRefusedWhenTheLevelOrTheGoldIsShort()
+    {
+        EnterMain();
+        Tap("MainUiDialog", "ButtonClick", "passLevel");
+        Tap("MainUiDialog", "ButtonClick", "build");
+        Tap("BuildingItemCtrl#0", "ButtonClick");
+        Tap("BuildingItemCtrl#0", "ButtonClick");
+        Assert.Equal(1, ServerData.Instance.mBuildings[BuildingType.UpHp].level);
+        Assert.True(OnScreen("需通关"));
+
+        Tap("BuildingItemCtrl#1", "ButtonClick");
+        Tap("BuildingItemCtrl#2", "ButtonClick");
+        Assert.Equal(100, ServerData.Instance.mGold);
+        Assert.Equal(0, ServerData.Instance.mBuildings[BuildingType.UpMomentum].level);
+        Assert.True(OnScreen("铜币不足"));
+    }
+
+    [Fact]
+    public void IdleGoldIsCollectedDoubledAfterTheRewardVideo()
+    {
+        EnterMain();
+        var main = GameRun.Open<MainScene>();
+        Assert.Equal("onhook0", main.mOnHookIcon.sprite.name);
+        // Ten minutes away at 5 gold a minute.
+        ServerData.Instance.mLastReceiveOnHookTimestamp -= 10 * 60 * 1000;
+        UserModel.Instance.mLastReceiveOnHookTimestamp = ServerData.Instance.mLastReceiveOnHookTimestamp;
+        World.RunSeconds(Constant.ONHOOK_REWARD_INTERVAL);
+        Assert.Equal("onhook1", main.mOnHookIcon.sprite.name);
+
+        Tap("MainScene", "OnHookClick");
+        var dialog = GameRun.Open<OnHookRewardDialog>();
+        Assert.Equal("50", dialog.mCurGold.text);
+        Tap("OnHookRewardDialog", "ButtonClick", "adsGetGold");
+
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.Null(GameRun.Open<OnHookRewardDialog>());
+        Assert.True(Sent("ohayoo_game_moneyflow", "家园收益"));
+        Tap("MainUiDialog", "ButtonClick", "onhook");
+        Tap("OnHookRewardDialog", "ButtonClick", "getGold");
+        Assert.Equal(600, ServerData.Instance.mGold);
+    }
+
+    [Fact]
+    public void AdRewardIsOfferedAndPaysAfterTheVideo()
+    {
+        GameRun.Boot();
+        ServerData.Instance.mAdsRewardDownTime = 100;
+        UserModel.Instance.mAdsRewardDownTime = 100;
+        GameRun.FinishStartGuide();
+        GameRun.Enter(Constant.MAIN_SCENE);
+        LGSDKCore.AppLogService.Events.Clear();
+        // Offered on entry while the countdown is above the stay time.
+        Assert.NotNull(GameRun.Open<AdsRewardDialog>());
+        Tap("AdsRewardDialog", "ButtonClick", "close");
+        var main = GameRun.Open<MainUiDialog>();
+        Assert.False(main.mAdsButton.activeSelf);
+        World.RunSeconds(45);
+        Assert.True(main.mAdsButton.activeSelf);
+        Assert.Equal(GameFunction.GetTime(UserModel.Instance.mAdsRewardDownTime), main.mAdsDowmTime.text);
+
+        Tap("MainUiDialog", "ButtonClick", "ads");
+        Assert.Equal("50", GameRun.Open<AdsRewardDialog>().mAddGold.text);
+        Tap("AdsRewardDialog", "ButtonClick", "getGold");
+
+        Assert.Equal(550, UserModel.Instance.mGold);
+        Assert.Equal(1, ServerData.Instance.mAdsTotalNumber);
+        Assert.False(main.mAdsButton.activeSelf);
+        Assert.True(Sent("ohayoo_game_show_end", "每日任务_广告宝箱"));
+    }
+
+    [Fact]
+    public void ACompletedTaskIsClaimedAndTheNextOneShown()
+    {
+        var main = EnterMain();
+        Assert.Equal("捕捉3只蛐蛐 3/3", main.mTaskDes.text);
+        Assert.True(main.mTaskAnim.activeSelf);
+
+        Tap("MainUiDialog", "ButtonClick", "task");
+        var dialog = GameRun.Open<TaskDialog>();
+        Assert.Equal("3/3", dialog.mTaskProgress.text);
+        Tap("TaskDialog", "ButtonClick", "reward");
+
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.Equal(2, ServerData.Instance.mTaskInfo.taskID);
+        Assert.Equal("通关初出茅庐第1关", dialog.mTaskDes.text);
+        Assert.Equal("通关初出茅庐第1关 0/1", main.mTaskDes.text);
+        Assert.True(Sent("ohayoo_game_task", "捕捉3只蛐蛐"));
+        Tap("TaskDialog", "ButtonClick", "reward");
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.True(OnScreen("任务还未完成"));
+    }
+
+    [Fact]
+    public void SignInPaysOnceADay()
+    {
+        var main = EnterMain();
+        Assert.True(main.mRedSignIn.gameObject.activeSelf);
+        Tap("MainUiDialog", "ButtonClick", "signIn");
+        Tap("SignInDialog", "ButtonClick", "reward");
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.False(main.mRedSignIn.gameObject.activeSelf);
+        Tap("SignInDialog", "ButtonClick", "reward");
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.Equal(2, ServerData.Instance.mSignInDayIndex);
+        Assert.True(OnScreen("今日已签到"));
+
+        // The next day ReflashDataManager clears the day's sign-in.
+        Assert.True(Sent("ohayoo_game_moneyflow", "签到奖励"));
+        Engine.SendToAll("OnApplicationFocus", false);
+        long yesterday = WorldTimeManager.Instance.TimestampNow() - 24L * 3600 * 1000;
+        PlayerPrefs.SetString("LASH_LOGIN_TIME_KYE", yesterday.ToString());
+        Restart();
+        GameRun.Enter(Constant.MAIN_SCENE);
+        Tap("MainUiDialog", "ButtonClick", "signIn");
+        // The second day's item is the one lit.
+        Tap("SignInDayItem#1", "ButtonClick");
+        Assert.Equal(750, UserModel.Instance.mGold);
+        Assert.Equal(3, ServerData.Instance.mSignInDayIndex);
+    }
+
+    [Fact]
+    public void SampleRewardPaysOnceEnoughCricketsAreCollected()
+    {
+        EnterMain();
+        Tap("MainUiDialog", "ButtonClick", "sample");
+        var dialog = GameRun.Open<SampleDialog>();
+        Assert.Equal("3/3", dialog.mTaskProgress.text);
+        Tap("SampleDialog", "ButtonClick", "reward");
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.Equal("3/5", dialog.mTaskProgress.text);
+        Tap("SampleDialog", "ButtonClick", "reward");
+        Assert.Equal(600, UserModel.Instance.mGold);
+        Assert.True(OnScreen("未达到领奖条件"));
+
+        // Quality 5 holds the first guide cricket, 1005.
+        Tap("SampleDialog", "ButtonClick", "next");
+        Tap("SampleDialog", "ButtonClick", "next");
+        Tap("SampleDialog", "ButtonClick", "previous");
+        Tap("SampleDialog", "ButtonClick", "next");
+        Tap("SampleItem", "ShowSampleInfo");
+        var info = GameRun.Open<SampleInfoDialog>();
+        Assert.Equal(StaticDataInterface.Crickets.GetCricket("1005").Name, info.mName.text);
+        Assert.Equal("1", info.mCatchTimes.text);
+    }
+
+    [Fact]
+    public void SettingsAreKeptAndThePrivacyDialogSwitchesPersonalisedAds()
+    {
+        EnterMain();
+        Tap("MainUiDialog", "ButtonClick", "setting");
+        Program.Set("SettingDialog", "mSound", "false");
+        Tap("SettingDialog", "SoundEvent", "false");
+        Program.Set("SettingDialog", "mMusic", "false");
+        Tap("SettingDialog", "MusicEvent", "false");
+        Tap("SettingDialog", "ButtonClick", "close");
+        Assert.Null(GameRun.Open<SettingDialog>());
+
+        Tap("MainUiDialog", "ButtonClick", "setting");
+        Tap("SettingDialog", "ButtonClick", "privacy");
+        var agreement = GameRun.Open<AgreementDialog>();
+        Assert.Equal("https://privacy.example/policy-android.html", GameRun.Open<Kogarasi.WebView.Android.WebViewBehavior>().url);
+        Tap("AgreementDialog", "ButtonClick", "ads");
+        Assert.True(agreement.mAdsRoot.activeSelf);
+        Assert.True(agreement.mAdsOpen.activeSelf);
+        Tap("AgreementDialog", "AdsOpen", "false");
+        Assert.False(UserModel.Instance.mAdsPush);
+        Assert.True(agreement.mAdsClose.activeSelf);
+        Assert.True(LGAndroidAdTools.PersonalizedAdsBlocked);
+        Tap("AgreementDialog", "CloseButton", "ads_close");
+        Assert.False(agreement.mAdsRoot.activeSelf);
+        Tap("AgreementDialog", "CloseButton", "close");
+
+        Tap("MainUiDialog", "ButtonClick", "ChangeName");
+        Tap("NickNameDialog", "ButtonClick", "ok");
+        Assert.NotNull(GameRun.Open<NickNameDialog>());
+        Assert.True(OnScreen("名字不能为空"));
+
+        Engine.SendToAll("OnApplicationFocus", false);
+        Restart();
+        Assert.False(AudioManager.Instance.mSoundEnable);
+        Assert.False(AudioManager.Instance.mBgmEnable);
+        Assert.False(ServerData.Instance.mAdsPush);
+    }
+
+    [Fact]
+    public void GmButtonsPassTheLevelAndAddTimeAway()
+    {
+        var main = EnterMain();
+        ServerData.Instance.mAdsRewardDownTime = 200;
+        Program.Tap("MainUiDialog", "ButtonGMClick", "30");
+        Assert.Equal(60, UserModel.Instance.mAdsRewardDownTime);
+        Tap("MainUiDialog", "ButtonClick", "passLevel");
+        Assert.Equal(2, UserModel.Instance.mGameLevelInfo.levelID);
+        Assert.False(main.mLockBuilding.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void QuittingAndStartingAgainRestoresTheGameAndCatchesUpTimeAway()
+    {
+        EnterMain();
+        Tap("MainUiDialog", "ButtonClick", "task");
+        Tap("TaskDialog", "ButtonClick", "reward");
+        ApiHelper.PassGameLevel();
+        ApiHelper.UpgradeBuilding(BuildingType.UpHp);
+        // Saved by the 60 s autosave an hour ago.
+        ServerData.Instance.mLastReflashTime -= 3600 * 1000;
+        ServerData.Instance.mAdsRewardDownTime = 200;
+        World.RunSeconds(60);
+        Restart();
+
+        Assert.Equal(400, ServerData.Instance.mGold);
+        Assert.Equal(3, ServerData.Instance.mCrickets.Count);
+        Assert.Equal(1, ServerData.Instance.mBuildings[BuildingType.UpHp].level);
+        Assert.Equal(2, ServerData.Instance.mTaskInfo.taskID);
+        Assert.Equal(TaskStatus.Complete, ServerData.Instance.mTaskInfo.taskStatus);
+        Assert.InRange(ServerData.Instance.mAdsRewardDownTime, 55, 60);
+        GameRun.Enter(Constant.MAIN_SCENE);
+        Assert.Equal("400", GameRun.Open<MainUiDialog>().mGold.text);
+    }
+}
