@@ -145,9 +145,65 @@ public static class Program
         return item;
     }
 
-    static void AddGuides(params GuideItem[] steps)
+    static void AddGuides(Transform parent, params GuideItem[] steps)
     {
-        Add<GuideCtrl>("GuideCtrl").mGuideList = steps.ToList();
+        Add<GuideCtrl>("GuideCtrl", parent).mGuideList = steps.ToList();
+    }
+
+    /// <summary>The explanations of the fight (group 2) and of the second catch (group 3) that lead to their scenes.</summary>
+    static void MainSceneGuides()
+    {
+        AddGuides(null,
+            Step(2, 1, GuideType.Dialogue), Step(2, 2, GuideType.Dialogue), Step(2, 3, GuideType.Dialogue),
+            Step(2, 4, GuideType.Dialogue), Step(2, 5, GuideType.Dialogue),
+            Step(3, 1, GuideType.Dialogue), Step(3, 2, GuideType.Dialogue), Step(3, 3, GuideType.Dialogue),
+            Step(3, 4, GuideType.Dialogue));
+    }
+
+    /// <summary>
+    /// The start guide (group 1): calls placed for the player, two guided throws (drag from the cage
+    /// to the call), a third call to catch alone; and the catch scene's part of group 3.
+    /// </summary>
+    static void CatchSceneGuides(CatchDialog dialog, CastController cast, Transform guidePoint)
+    {
+        var canvas = (RectTransform)Add<Canvas>("GuideCanvas").transform;
+        canvas.sizeDelta = new Vector2(Screen.width, Screen.height);
+        Camera camera = Camera.main;
+        Vector3 from = camera.WorldToScreenPoint(cast.transform.position);
+        Vector3 to = camera.WorldToScreenPoint(guidePoint.position);
+        AddGuides(null,
+            Step(1, 1, GuideType.Dialogue, () => dialog.StartGuideIndex("1_1")),
+            DrawStep(1, 2, canvas, from, to, null, () => cast.EndGuideIndex("1_2")),
+            Step(1, 3, GuideType.Dialogue, delay: 2),
+            Step(1, 4, GuideType.Dialogue),
+            DrawStep(1, 5, canvas, from, to, () => dialog.StartGuideIndex("1_5"), () => cast.EndGuideIndex("1_5")),
+            Step(1, 6, GuideType.Dialogue, delay: 2),
+            Step(1, 7, GuideType.Dialogue), Step(1, 8, GuideType.Dialogue), Step(1, 9, GuideType.Dialogue),
+            Step(1, 10, GuideType.Dialogue),
+            Step(1, 11, GuideType.Dialogue, () => dialog.StartGuideIndex("1_11")),
+            Step(3, 5, GuideType.Dialogue, () => dialog.StartGuideIndex("3_5")),
+            Step(3, 6, GuideType.Dialogue),
+            Step(3, 7, GuideType.Dialogue, null, () => dialog.EndGuideIndex("3_7")));
+    }
+
+    /// <summary>
+    /// The fight's rules (2_6), which hold the first round until they are read, and the QTE's guide
+    /// (group 8) on the QTE layer, its steps started by the QTE's own trigger commands.
+    /// </summary>
+    static void BattleSceneGuides(BattleScene scene, QteManagerCtrl qte)
+    {
+        AddGuides(null, Step(2, 6, GuideType.Dialogue, () => scene.StartGuideEvent("2_6"), () => scene.EndGuideEvent("2_6"), 3));
+        GuideItem click = Step(8, 2, GuideType.Dialogue, () => qte.StartGuideEvent("8_2"));
+        click.mTriggerCommand = GuideCommand.Click;
+        GuideItem batter = Step(8, 4, GuideType.Dialogue, null, () => qte.EndGuideEvent("8_4"));
+        batter.mTriggerCommand = GuideCommand.Batter;
+        AddGuides(qte.transform,
+            Step(8, 1, GuideType.Dialogue, () => qte.StartGuideEvent("8_1"), () => qte.EndGuideEvent("8_1")),
+            click,
+            Step(8, 3, GuideType.Dialogue, null, () => qte.EndGuideEvent("8_3")),
+            batter,
+            Step(8, 5, GuideType.Dialogue, null, () => qte.EndGuideEvent("8_5")),
+            Step(8, 6, GuideType.Dialogue, () => qte.StartGuideEvent("8_6"), () => qte.EndGuideEvent("8_5")));
     }
 
     static T Hidden<T>(T component) where T : Component
@@ -161,6 +217,7 @@ public static class Program
         AddCamera();
         var main = Add<MainScene>("MainScene");
         main.mOnHookSprites = Enumerable.Range(0, 4).Select(i => new Sprite { name = "onhook" + i }).ToArray();
+        MainSceneGuides();
     }
 
     /// <summary>
@@ -228,13 +285,7 @@ public static class Program
         cast.mCatchCastObj.mCageSprites = new[] { new Sprite { name = "cageGold" }, new Sprite { name = "cageNormal" } };
         cast.mDotParentRoot = Node("Dots", cast.transform).gameObject;
         cast.mDotObj = Add<SpriteRenderer>("Dot", cast.mDotParentRoot.transform).gameObject;
-    }
-
-    static Transform Node(string name, Transform parent)
-    {
-        Transform node = new GameObject(name).transform;
-        node.SetParent(parent, false);
-        return node;
+        CatchSceneGuides(dialog, cast, dialog.mScenePoints[0].GetChild(points.Length - 1));
     }
 
     /// <summary>
@@ -263,6 +314,7 @@ public static class Program
         dialog.mBattleDialogAnim = anim;
         scene.mBattleDialogAnim = anim;
         scene.mQteManagerCtrl = Qte(dialog.transform, templates);
+        BattleSceneGuides(scene, scene.mQteManagerCtrl);
     }
 
     static Transform Node(string name, Transform parent, Vector3 position = default, float angle = 0)

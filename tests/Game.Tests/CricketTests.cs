@@ -19,7 +19,7 @@ public class CricketTests
         {
             ApiHelper.CatchCrickets(1);
         }
-        GameRun.FinishStartGuide();
+        GameRun.FinishGuides();
         GameRun.Enter(Constant.MAIN_SCENE);
         return GameRun.Open<MainUiDialog>();
     }
@@ -27,17 +27,11 @@ public class CricketTests
     static CatchDialog EnterCatch()
     {
         EnterMain();
-        Tap("MainUiDialog", "ButtonClick", "Catch");
-        Tap("SelectItem", "ButtonClick", "entry");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
+        GameRun.Tap("SelectItem", "ButtonClick", "entry");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.CATCH_CRICKET_SCENE, 500));
         Engine.RunFrames(5);
         return GameRun.Open<CatchDialog>();
-    }
-
-    static void Tap(string component, string method, string arg = null)
-    {
-        Program.Tap(component, method, arg);
-        Engine.RunFrames(5);
     }
 
     static bool OnScreen(string text) =>
@@ -61,18 +55,18 @@ public class CricketTests
     public void CatchEntersTheChosenSceneForItsFee()
     {
         EnterMain();
-        Tap("MainUiDialog", "ButtonClick", "Catch");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
         var select = GameRun.Open<SelectCatchDialog>();
         Assert.Equal("500", select.mGoldValue.text);
         // Scene 2 opens after level 2.
         Assert.True(select.mSelectItems[1].mLock.activeSelf);
-        Tap("SelectItem#1", "ButtonClick", "entry");
+        GameRun.Tap("SelectItem#1", "ButtonClick", "entry");
         Assert.True(OnScreen("通关初出茅庐第2关解锁"));
 
-        Tap("SelectItem", "ButtonClick", "tip");
+        GameRun.Tap("SelectItem", "ButtonClick", "tip");
         Assert.Equal(3, GameRun.Open<SelectSceneTipDialog>().mScrollRoot.childCount);
-        Tap("SelectSceneTipDialog", "ButtonClick");
-        Tap("SelectItem", "ButtonClick", "entry");
+        GameRun.Tap("SelectSceneTipDialog", "ButtonClick");
+        GameRun.Tap("SelectItem", "ButtonClick", "entry");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.CATCH_CRICKET_SCENE, 500));
         Assert.Equal(400, UserModel.Instance.mGold);
         Assert.Equal(1, UserModel.Instance.mCatachSceneID);
@@ -84,10 +78,10 @@ public class CricketTests
         EnterMain();
         World.RunSeconds(11);
         ApiHelper.UpdateGold(-450);
-        Tap("MainUiDialog", "ButtonClick", "Catch");
-        Tap("SelectItem", "ButtonClick", "entry");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
+        GameRun.Tap("SelectItem", "ButtonClick", "entry");
         Assert.True(OnScreen("入场费不足，是否观看广告免费入场?"));
-        Tap("PopComponent", "ButtonEvent", "ok");
+        GameRun.Tap("PopComponent", "ButtonEvent", "ok");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.CATCH_CRICKET_SCENE, 500));
         Assert.Equal(50, UserModel.Instance.mGold);
 
@@ -96,8 +90,8 @@ public class CricketTests
         {
             ApiHelper.GetCricketsById("1001");
         }
-        Tap("MainUiDialog", "ButtonClick", "Catch");
-        Tap("SelectItem", "ButtonClick", "entry");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
+        GameRun.Tap("SelectItem", "ButtonClick", "entry");
         Assert.True(OnScreen("蛐蛐太多，出售一部分再抓吧"));
         Assert.Equal(Constant.MAIN_SCENE, Engine.ActiveScene);
     }
@@ -120,15 +114,15 @@ public class CricketTests
 
         for (int caught = 1; caught < 3; caught++)
         {
-            Tap("CatchCricketInfoDialog", "ButtonClick");
+            GameRun.Tap("CatchCricketInfoDialog", "ButtonClick");
             ThrowAtCall();
         }
         Assert.Equal(3, UserModel.Instance.mCrickets.Count);
         Assert.Equal(3, UserModel.Instance.mOnWarCrickets.Values.Count(w => UserModel.Instance.mCrickets.ContainsKey(w.UID)));
         // The third catch shows the summary, then leaves for the main scene.
-        Tap("CatchCricketInfoDialog", "ButtonClick");
+        GameRun.Tap("CatchCricketInfoDialog", "ButtonClick");
         Assert.False(dialog.mIsCanCatch);
-        Tap("CatchCricketInfoDialog", "ButtonClick");
+        GameRun.Tap("CatchCricketInfoDialog", "ButtonClick");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.MAIN_SCENE, 500));
         Assert.Equal(0, Engine.ExceptionCount);
     }
@@ -140,12 +134,12 @@ public class CricketTests
         World.RunSeconds(61);
         Assert.True(OnScreen("未达到捕捉次数上限，是否要观看广告增加时长?"));
         Assert.False(dialog.mIsCanCatch);
-        Tap("PopComponent", "ButtonEvent", "ok");
+        GameRun.Tap("PopComponent", "ButtonEvent", "ok");
         Assert.True(dialog.mIsCanCatch);
         Assert.InRange(dialog.mCatchProgress.fillAmount, 0.99f, 1f);
 
         World.RunSeconds(61);
-        Tap("PopComponent", "ButtonEvent", "cancel");
+        GameRun.Tap("PopComponent", "ButtonEvent", "cancel");
         // Nothing caught: straight back to the main scene.
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.MAIN_SCENE, 500));
     }
@@ -155,8 +149,8 @@ public class CricketTests
     {
         CatchDialog dialog = EnterCatch();
         World.RunSeconds(11);
-        Tap("CatchDialog", "ButtonClick", "superCage");
-        Tap("AdsTipDialog", "ButtonClick", "confirm");
+        GameRun.Tap("CatchDialog", "ButtonClick", "superCage");
+        GameRun.Tap("AdsTipDialog", "ButtonClick", "confirm");
         Assert.True(UserModel.Instance.mIsSuperCage);
         Assert.Equal(1, UserModel.Instance.mSuperCageTimes);
         Assert.Equal("cageGold", dialog.mCastCtrl.mCatchCastObj.mCageIcon.sprite.name);
@@ -165,11 +159,11 @@ public class CricketTests
         Assert.Single(UserModel.Instance.mCrickets);
         Assert.Equal("cageGold", GameRun.Open<CatchCricketInfoDialog>().mLongziIcon.sprite.name);
         Assert.False(UserModel.Instance.mIsSuperCage);
-        Tap("CatchCricketInfoDialog", "ButtonClick");
+        GameRun.Tap("CatchCricketInfoDialog", "ButtonClick");
 
-        Tap("CatchDialog", "ButtonClick", "close");
+        GameRun.Tap("CatchDialog", "ButtonClick", "close");
         Assert.True(OnScreen("还有抓捕次数，确定要直接退出？"));
-        Tap("PopComponent", "ButtonEvent", "ok");
+        GameRun.Tap("PopComponent", "ButtonEvent", "ok");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.MAIN_SCENE, 500));
     }
 
@@ -179,7 +173,7 @@ public class CricketTests
         EnterMain(3);
         ApiHelper.GetCricketsById("1001");
         long spare = UserModel.Instance.mCrickets.Keys.Max();
-        Tap("MainUiDialog", "ButtonClick", "MyCricket");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "MyCricket");
         var backpack = GameRun.Open<MyCricketDialog>();
         int[] listed(System.Func<long, int> by) => backpack.mScrollRoot.GetComponentsInChildren<CricketItem>().Select(c => by(c.mUid)).ToArray();
         // Strongest first, and selected.
@@ -191,26 +185,26 @@ public class CricketTests
         Assert.Equal(first.GetRealData().curAttack.ToString(), backpack.mAttack.text);
         Assert.Equal(GameFunction.GetMyCricketFightPower(first.UID) + "/" + GameFunction.GetMyCricketFightPower(first.UID, true), backpack.mFightPower.text);
         Assert.Equal("4/20", backpack.mCricketNumber.text);
-        Tap("MyCricketDialog", "SortCricket", "3");
+        GameRun.Tap("MyCricketDialog", "SortCricket", "3");
         int[] ages = listed(uid => UserModel.Instance.mCrickets[uid].curFightAge);
         Assert.Equal(ages.OrderByDescending(a => a), ages);
-        Tap("MyCricketDialog", "PropertyClick", "hp");
+        GameRun.Tap("MyCricketDialog", "PropertyClick", "hp");
         Assert.Equal("可承受的伤害量", GameRun.Open<CricketPropertyTipDialog>().mTip.text);
-        Tap("CricketPropertyTipDialog", "ButtonClick");
-        Tap("MyCricketDialog", "ButtonClick", "close");
+        GameRun.Tap("CricketPropertyTipDialog", "ButtonClick");
+        GameRun.Tap("MyCricketDialog", "ButtonClick", "close");
 
         // The lineup's third slot, from the fight screen, with the spare cricket worn out.
         World.RunSeconds(11);
         UserModel.Instance.mCrickets[spare].curFightAge = 0;
-        Tap("MainUiDialog", "ButtonClick", "fight");
-        Tap("GameLevelDialog", "ButtonClick", "startFight");
-        Tap("CricketItem#2", "ButtonClick");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("GameLevelDialog", "ButtonClick", "startFight");
+        GameRun.Tap("CricketItem#2", "ButtonClick");
         Assert.Equal(new[] { spare }, GameRun.Open<MyCricketDialog>().mScrollRoot.GetComponentsInChildren<CricketItem>().Select(c => c.mUid));
-        Tap("MyCricketDialog", "ButtonClick", "onWar");
-        Tap("AdsTipDialog", "ButtonClick", "confirm");
+        GameRun.Tap("MyCricketDialog", "ButtonClick", "onWar");
+        GameRun.Tap("AdsTipDialog", "ButtonClick", "confirm");
         Assert.True(OnScreen("该蛐蛐已恢复斗龄"));
         Assert.Equal(UserModel.Instance.mCrickets[spare].maxFightAge, UserModel.Instance.mCrickets[spare].curFightAge);
-        Tap("MyCricketDialog", "ButtonClick", "onWar");
+        GameRun.Tap("MyCricketDialog", "ButtonClick", "onWar");
         Assert.Equal(spare, UserModel.Instance.mOnWarCrickets[2].UID);
         Assert.Equal(0, Engine.ExceptionCount);
     }
@@ -223,12 +217,12 @@ public class CricketTests
         {
             ApiHelper.GetCricketsById("1001");
         }
-        Tap("MainUiDialog", "ButtonClick", "stall");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "stall");
         Assert.True(OnScreen("通关初出茅庐第2关解锁"));
         ApiHelper.PassGameLevel();
         ApiHelper.PassGameLevel();
         Engine.Frame();
-        Tap("MainUiDialog", "ButtonClick", "stall");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "stall");
         return GameRun.Open<StallDialog>();
     }
 
@@ -236,13 +230,13 @@ public class CricketTests
     public void AStallIsBoughtAndSellsTheCricketPutOnItWhenItsTimeIsUp()
     {
         OpenStall();
-        Tap("StallItem#2", "ButtonClick", "unlockSlot");
-        Tap("PopComponent", "ButtonEvent", "ok");
+        GameRun.Tap("StallItem#2", "ButtonClick", "unlockSlot");
+        GameRun.Tap("PopComponent", "ButtonEvent", "ok");
         Assert.Equal(3, UserModel.Instance.mShopSlotNumber);
         Assert.Equal(300, UserModel.Instance.mGold);
 
-        Tap("StallItem", "ButtonClick", "addShopItem");
-        Tap("MyCricketDialog", "ButtonClick", "onShop");
+        GameRun.Tap("StallItem", "ButtonClick", "addShopItem");
+        GameRun.Tap("MyCricketDialog", "ButtonClick", "onShop");
         Assert.True(OnScreen("上架成功"));
         MyCricketInfo listed = UserModel.Instance.mCrickets.Values.Single(c => c.isOnShop);
         var stall = (StallItem)Program.Find("StallItem");
@@ -250,7 +244,7 @@ public class CricketTests
         World.RunSeconds(listed.sellDownTime - 1);
         Assert.False(stall.mSellRoot.activeSelf);
         Assert.True(Engine.RunUntil(() => stall.mSellRoot.activeSelf, 500));
-        Tap("StallItem", "ButtonClick", "sell");
+        GameRun.Tap("StallItem", "ButtonClick", "sell");
         Assert.Equal(400, UserModel.Instance.mGold);
         Assert.False(UserModel.Instance.mCrickets.ContainsKey(listed.UID));
         Assert.True(stall.mAddShopRoot.activeSelf);
@@ -261,17 +255,17 @@ public class CricketTests
     {
         OpenStall();
         World.RunSeconds(11);
-        Tap("StallDialog", "ButtonClick", "putOnAllShop");
+        GameRun.Tap("StallDialog", "ButtonClick", "putOnAllShop");
         MyCricketInfo listed = UserModel.Instance.mCrickets.Values.Single(c => c.isOnShop);
         Assert.Equal("1001", listed.ID);
-        Tap("StallItem", "ButtonClick", "info");
-        Tap("CritketInfoDialog", "ButtonClick", "offShop");
-        Tap("PopComponent", "ButtonEvent", "ok");
+        GameRun.Tap("StallItem", "ButtonClick", "info");
+        GameRun.Tap("CritketInfoDialog", "ButtonClick", "offShop");
+        GameRun.Tap("PopComponent", "ButtonEvent", "ok");
         Assert.True(OnScreen("下架成功"));
         Assert.False(listed.isOnShop);
 
-        Tap("StallDialog", "ButtonClick", "putOnAllShop");
-        Tap("StallDialog", "ButtonClick", "putOnAllSell");
+        GameRun.Tap("StallDialog", "ButtonClick", "putOnAllShop");
+        GameRun.Tap("StallDialog", "ButtonClick", "putOnAllSell");
         Assert.True(listed.isOnShop);
         Assert.True(listed.sellDownTime < 0);
         Assert.True(((StallItem)Program.Find("StallItem")).mSellRoot.activeSelf);

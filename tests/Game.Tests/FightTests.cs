@@ -12,7 +12,7 @@ public class FightTests
     static void EnterMain(params string[] crickets)
     {
         GameRun.Boot();
-        GameRun.FinishStartGuide();
+        GameRun.FinishGuides();
         ApiHelper.AddFinishedGuideGroupID(8, null);
         GameRun.Enter(Constant.MAIN_SCENE);
         foreach (string id in crickets)
@@ -21,26 +21,20 @@ public class FightTests
         }
     }
 
-    static void Tap(string component, string method, string arg = null)
-    {
-        Program.Tap(component, method, arg);
-        Engine.RunFrames(5);
-    }
-
     static bool OnScreen(string text) =>
         Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<Text>()?.text == text);
 
     /// <summary>The lineup of the current level, through the fight button and the level map.</summary>
     static ReadyBattleDialog OpenLineup()
     {
-        Tap("MainUiDialog", "ButtonClick", "fight");
-        Tap("GameLevelDialog", "ButtonClick", "startFight");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("GameLevelDialog", "ButtonClick", "startFight");
         return GameRun.Open<ReadyBattleDialog>();
     }
 
     static void StartFight()
     {
-        Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "startFight");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.BATTLE_SCENE, 500), "the battle never loaded");
     }
 
@@ -63,15 +57,15 @@ public class FightTests
     public void TheLevelMapOpensTheLineupOnlyFromTheCurrentLevel()
     {
         EnterMain("1001", "1003", "1005");
-        Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
         Assert.Equal(new[] { "第1关", "第2关", "第3关", "第4关" }, Engine.Objects.Where(go => go.activeInHierarchy)
             .Select(go => go.GetComponent<GameLevelItem>()).Where(i => i != null).Select(i => i.mLevelName.text));
 
-        Tap("GameLevelItem#1", "ButtonClick");
+        GameRun.Tap("GameLevelItem#1", "ButtonClick");
         Assert.True(OnScreen("请先通关上一个关卡"));
         Assert.Null(GameRun.Open<ReadyBattleDialog>());
 
-        Tap("GameLevelItem#0", "ButtonClick");
+        GameRun.Tap("GameLevelItem#0", "ButtonClick");
         Assert.Null(GameRun.Open<GameLevelDialog>());
         Assert.Equal("第1关", GameRun.Open<ReadyBattleDialog>().mLevelName.text);
     }
@@ -83,11 +77,11 @@ public class FightTests
         ApiHelper.PassGameLevel();
         ApiHelper.PassGameLevel();
         ApiHelper.PassGameLevel();
-        Tap("MainUiDialog", "ButtonClick", "fight");
-        Tap("GameLevelDialog", "ButtonClick", "close");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("GameLevelDialog", "ButtonClick", "close");
         ApiHelper.PassGameLevel();
 
-        Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
         GameLevelPage[] pages = GameRun.Open<GameLevelDialog>().mPageRoot.GetComponentsInChildren<GameLevelPage>();
         Assert.Equal(2, pages.Length);
         Assert.Equal(8, pages.Sum(p => p.GetComponentsInChildren<GameLevelItem>().Length));
@@ -102,14 +96,14 @@ public class FightTests
         ReadyBattleDialog ready = OpenLineup();
         Assert.Equal(caught.Take(3), ready.mSelfCrickets.Select(c => c.mUid));
 
-        Tap("ReadyBattleDialog", "ButtonClick", "change12");
+        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "change12");
         Assert.Equal(caught[1], UserModel.Instance.mOnWarCrickets[0].UID);
         Assert.Equal(caught[0], UserModel.Instance.mOnWarCrickets[1].UID);
 
         ready.mSelfCrickets[0].ButtonClick();
         Engine.RunFrames(5);
         Assert.Equal("1/20", GameRun.Open<MyCricketDialog>().mCricketNumber.text);
-        Tap("MyCricketDialog", "ButtonClick", "onWar");
+        GameRun.Tap("MyCricketDialog", "ButtonClick", "onWar");
         Engine.RunFrames(50);
         Assert.Equal(caught[3], UserModel.Instance.mOnWarCrickets[0].UID);
         Assert.Equal(caught[3], ready.mSelfCrickets[0].mUid);
@@ -126,7 +120,7 @@ public class FightTests
         Assert.Equal(UserModel.Instance.mGameLevelInfo.gameLevelCrickets[1].curHp.ToString(), info.mHp.text);
         Assert.Equal("10", info.mWatchValue.text);
 
-        Tap("CritketInfoDialog", "ButtonClick", "watch");
+        GameRun.Tap("CritketInfoDialog", "ButtonClick", "watch");
         Assert.Equal(5, UserModel.Instance.mGameLevelInfo.watchValue);
     }
 
@@ -136,8 +130,8 @@ public class FightTests
         EnterMain("1001", "1003", "1005");
         ReadyBattleDialog ready = OpenLineup();
         World.RunSeconds(11);
-        Tap("ReadyBattleDialog", "ButtonClick", "adsUpPower");
-        Tap("AdsTipDialog", "ButtonClick", "confirm");
+        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "adsUpPower");
+        GameRun.Tap("AdsTipDialog", "ButtonClick", "confirm");
         World.RunSeconds(1);
         Assert.True(UserModel.Instance.mIsBoostMorale);
         Assert.False(ready.mBoostMoralerButton.activeSelf);
@@ -150,7 +144,7 @@ public class FightTests
         EnterMain("1001", "1003", "1005");
         ServerData.Instance.mCrickets.Values.First().curFightAge = 0;
         OpenLineup();
-        Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "startFight");
         Assert.True(OnScreen("请上阵3只蛐蛐"));
         Engine.RunFrames(50);
         Assert.Equal(Constant.MAIN_SCENE, Engine.ActiveScene);
@@ -187,9 +181,9 @@ public class FightTests
         OpenLineup();
         StartFight();
         Assert.Equal(2f, BattleScene.Instance.mTimeScale);
-        Tap("BattleDialog", "ButtonTimeScale");
+        GameRun.Tap("BattleDialog", "ButtonTimeScale");
         Assert.Equal(2.5f, BattleScene.Instance.mTimeScale);
-        Tap("BattleDialog", "ButtonTimeScale");
+        GameRun.Tap("BattleDialog", "ButtonTimeScale");
         Assert.Equal(3f, BattleScene.Instance.mTimeScale);
         Assert.Equal(2, UserModel.Instance.mBattleTimeScaleIndex);
     }
@@ -237,7 +231,7 @@ public class FightTests
         }
 
         long gold = UserModel.Instance.mGold;
-        Tap("GameOverDialog", "ButtonClick", "gold1");
+        GameRun.Tap("GameOverDialog", "ButtonClick", "gold1");
         BackToMain();
         Assert.Equal(gold + 100, UserModel.Instance.mGold);
         Assert.NotNull(GameRun.Open<GameLevelDialog>());
@@ -252,7 +246,7 @@ public class FightTests
         FightToTheEnd();
         World.RunSeconds(11);
         long gold = UserModel.Instance.mGold;
-        Tap("GameOverDialog", "ButtonClick", "gold3");
+        GameRun.Tap("GameOverDialog", "ButtonClick", "gold3");
         BackToMain();
         Assert.Equal(gold + 300, UserModel.Instance.mGold);
         Assert.NotNull(GameRun.Open<GameLevelDialog>());
@@ -268,11 +262,11 @@ public class FightTests
         }
         OpenLineup();
         // Outmatched, the lineup is offered a morale boost first; declining still starts the fight.
-        Tap("ReadyBattleDialog", "ButtonClick", "startFight");
-        Tap("AdsTipDialog", "ButtonClick", "cancle");
+        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        GameRun.Tap("AdsTipDialog", "ButtonClick", "cancle");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.BATTLE_SCENE, 500));
         Engine.RunFrames(20);
-        Tap("BattleDialog", "ButtonClick", "skipQTE");
+        GameRun.Tap("BattleDialog", "ButtonClick", "skipQTE");
         Assert.False(BattleScene.Instance.mQteManagerCtrl.gameObject.activeSelf);
 
         GameOverDialog over = FightToTheEnd();
@@ -281,7 +275,7 @@ public class FightTests
         Assert.False(over.mWinButtons.activeSelf);
         Assert.Equal(8, UserModel.Instance.mGameLevelInfo.levelID);
 
-        Tap("GameOverDialog", "ButtonClick", "catch");
+        GameRun.Tap("GameOverDialog", "ButtonClick", "catch");
         BackToMain();
         Assert.NotNull(GameRun.Open<SelectCatchDialog>());
     }
@@ -292,8 +286,8 @@ public class FightTests
         EnterMain();
         ApiHelper.PassGameLevel();
         ApiHelper.PassGameLevel();
-        Tap("MainUiDialog", "ButtonClick", "fight");
-        Tap("GameLevelDialog", "ButtonClick", "reward");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("GameLevelDialog", "ButtonClick", "reward");
         GameLevelRewardDialog rewards = GameRun.Open<GameLevelRewardDialog>();
         Assert.True(rewards.mGameLevelRewardItems[0].mReceiveRoot.activeSelf);
         Assert.True(rewards.mGameLevelRewardItems[1].mLockRoot.activeSelf);
@@ -302,7 +296,7 @@ public class FightTests
         rewards.mGameLevelRewardItems[0].ButtonClick();
         Engine.RunFrames(5);
         Assert.Equal("200", GameRun.Open<GameLevelReceiveRewardDialog>().mGoldValue.text);
-        Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
+        GameRun.Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
         Assert.Equal(gold + 200, UserModel.Instance.mGold);
         Assert.True(UserModel.Instance.mGameLevelProgressReward[1]);
         Assert.False(rewards.mGameLevelRewardItems[0].mReceiveRoot.activeSelf);
@@ -310,7 +304,7 @@ public class FightTests
         // A second claim is refused.
         rewards.mGameLevelRewardItems[0].ButtonClick();
         Engine.RunFrames(5);
-        Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
+        GameRun.Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
         Assert.Equal(gold + 200, UserModel.Instance.mGold);
         Assert.True(OnScreen("已领取过奖励"));
     }

@@ -23,9 +23,36 @@ static class GameRun
         Engine.RunFrames(50);
     }
 
-    /// <summary>The finished start guide, as ApiHelper records it, so that the game enters the main scene.</summary>
-    public static void FinishStartGuide() =>
-        ApiHelper.AddFinishedGuideGroupID(StaticDataInterface.Guide.GetStartGuideGroupID(), null);
+    /// <summary>
+    /// A player past the tutorials (the groups of Guide.csv), as ApiHelper records them: the game
+    /// enters the main scene and no guide step interrupts the job under test.
+    /// </summary>
+    public static void FinishGuides()
+    {
+        foreach (int group in new[] { 1, 2, 3, 8 })
+        {
+            ApiHelper.AddFinishedGuideGroupID(group, null);
+        }
+    }
 
     public static T Open<T>() where T : MonoBehaviour => UnityEngine.Object.FindObjectOfType<T>();
+
+    /// <summary>A tap on a handler, then the few frames its dialog takes to show.</summary>
+    public static void Tap(string component, string method, string arg = null)
+    {
+        Program.Tap(component, method, arg);
+        Engine.RunFrames(5);
+    }
+
+    /// <summary>Quits and starts again on the same device, up to the start button.</summary>
+    public static void Restart()
+    {
+        Application.Quit();
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        ServerData.Instance = null;
+        UserModel.instance = null;
+        Program.Start();
+        Assert.True(Engine.RunUntil(() => Started, 2000), "the start button never showed");
+    }
 }

@@ -15,22 +15,10 @@ public class MainSceneTests
         {
             ApiHelper.CatchCrickets(1);
         }
-        GameRun.FinishStartGuide();
+        GameRun.FinishGuides();
         GameRun.Enter(Constant.MAIN_SCENE);
         LGSDKCore.AppLogService.Events.Clear();
         return GameRun.Open<MainUiDialog>();
-    }
-
-    /// <summary>Quits and starts again on the same device, up to the start button.</summary>
-    static void Restart()
-    {
-        Application.Quit();
-        Engine.Reset();
-        PlayerPrefs.Reload();
-        ServerData.Instance = null;
-        UserModel.instance = null;
-        Program.Start();
-        Assert.True(Engine.RunUntil(() => GameRun.Started, 2000), "the start button never showed");
     }
 
     static bool Sent(string eventName, string part) =>
@@ -39,30 +27,24 @@ public class MainSceneTests
     static bool OnScreen(string text) =>
         Engine.Objects.Any(go => go.activeInHierarchy && (go.GetComponent<UnityEngine.UI.Text>()?.text ?? "").StartsWith(text));
 
-    static void Tap(string component, string method, string arg = null)
-    {
-        Program.Tap(component, method, arg);
-        Engine.RunFrames(5);
-    }
-
     [Fact]
     public void BuildingsUpgradeForGoldRaiseTheCricketsHpAndAdvanceTheTask()
     {
         var main = EnterMain();
-        Tap("MainScene", "BuildingClick", "hp");
+        GameRun.Tap("MainScene", "BuildingClick", "hp");
         Assert.Null(GameRun.Open<BuildingUpGradeDialog>());
         // The first two tasks claimed, the third asks for the health building at level 1.
-        Tap("MainUiDialog", "ButtonClick", "task");
-        Tap("TaskDialog", "ButtonClick", "reward");
-        Tap("MainUiDialog", "ButtonClick", "passLevel");
-        Tap("TaskDialog", "ButtonClick", "reward");
-        Tap("TaskDialog", "ButtonClick", "close");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "task");
+        GameRun.Tap("TaskDialog", "ButtonClick", "reward");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "passLevel");
+        GameRun.Tap("TaskDialog", "ButtonClick", "reward");
+        GameRun.Tap("TaskDialog", "ButtonClick", "close");
         MyCricketInfo cricket = ServerData.Instance.mCrickets.Values.First();
         int hp = cricket.curHp;
 
-        Tap("MainScene", "BuildingClick", "hp");
+        GameRun.Tap("MainScene", "BuildingClick", "hp");
         Assert.NotNull(GameRun.Open<BuildingUpGradeDialog>());
-        Tap("BuildingItemCtrl", "ButtonClick");
+        GameRun.Tap("BuildingItemCtrl", "ButtonClick");
 
         Assert.Equal(550, UserModel.Instance.mGold);
         Assert.Equal(1, UserModel.Instance.mBuildings[BuildingType.UpHp].level);
@@ -76,15 +58,15 @@ public class MainSceneTests
     public void AnUpgradeIsRefusedWhenTheLevelOrTheGoldIsShort()
     {
         EnterMain();
-        Tap("MainUiDialog", "ButtonClick", "passLevel");
-        Tap("MainUiDialog", "ButtonClick", "build");
-        Tap("BuildingItemCtrl#0", "ButtonClick");
-        Tap("BuildingItemCtrl#0", "ButtonClick");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "passLevel");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "build");
+        GameRun.Tap("BuildingItemCtrl#0", "ButtonClick");
+        GameRun.Tap("BuildingItemCtrl#0", "ButtonClick");
         Assert.Equal(1, ServerData.Instance.mBuildings[BuildingType.UpHp].level);
         Assert.True(OnScreen("需通关"));
 
-        Tap("BuildingItemCtrl#1", "ButtonClick");
-        Tap("BuildingItemCtrl#2", "ButtonClick");
+        GameRun.Tap("BuildingItemCtrl#1", "ButtonClick");
+        GameRun.Tap("BuildingItemCtrl#2", "ButtonClick");
         Assert.Equal(100, ServerData.Instance.mGold);
         Assert.Equal(0, ServerData.Instance.mBuildings[BuildingType.UpMomentum].level);
         Assert.True(OnScreen("铜币不足"));
@@ -102,16 +84,16 @@ public class MainSceneTests
         World.RunSeconds(Constant.ONHOOK_REWARD_INTERVAL);
         Assert.Equal("onhook1", main.mOnHookIcon.sprite.name);
 
-        Tap("MainScene", "OnHookClick");
+        GameRun.Tap("MainScene", "OnHookClick");
         var dialog = GameRun.Open<OnHookRewardDialog>();
         Assert.Equal("50", dialog.mCurGold.text);
-        Tap("OnHookRewardDialog", "ButtonClick", "adsGetGold");
+        GameRun.Tap("OnHookRewardDialog", "ButtonClick", "adsGetGold");
 
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.Null(GameRun.Open<OnHookRewardDialog>());
         Assert.True(Sent("ohayoo_game_moneyflow", "家园收益"));
-        Tap("MainUiDialog", "ButtonClick", "onhook");
-        Tap("OnHookRewardDialog", "ButtonClick", "getGold");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "onhook");
+        GameRun.Tap("OnHookRewardDialog", "ButtonClick", "getGold");
         Assert.Equal(600, ServerData.Instance.mGold);
     }
 
@@ -121,21 +103,21 @@ public class MainSceneTests
         GameRun.Boot();
         ServerData.Instance.mAdsRewardDownTime = 100;
         UserModel.Instance.mAdsRewardDownTime = 100;
-        GameRun.FinishStartGuide();
+        GameRun.FinishGuides();
         GameRun.Enter(Constant.MAIN_SCENE);
         LGSDKCore.AppLogService.Events.Clear();
         // Offered on entry while the countdown is above the stay time.
         Assert.NotNull(GameRun.Open<AdsRewardDialog>());
-        Tap("AdsRewardDialog", "ButtonClick", "close");
+        GameRun.Tap("AdsRewardDialog", "ButtonClick", "close");
         var main = GameRun.Open<MainUiDialog>();
         Assert.False(main.mAdsButton.activeSelf);
         World.RunSeconds(45);
         Assert.True(main.mAdsButton.activeSelf);
         Assert.Equal(GameFunction.GetTime(UserModel.Instance.mAdsRewardDownTime), main.mAdsDowmTime.text);
 
-        Tap("MainUiDialog", "ButtonClick", "ads");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "ads");
         Assert.Equal("50", GameRun.Open<AdsRewardDialog>().mAddGold.text);
-        Tap("AdsRewardDialog", "ButtonClick", "getGold");
+        GameRun.Tap("AdsRewardDialog", "ButtonClick", "getGold");
 
         Assert.Equal(550, UserModel.Instance.mGold);
         Assert.Equal(1, ServerData.Instance.mAdsTotalNumber);
@@ -150,17 +132,17 @@ public class MainSceneTests
         Assert.Equal("捕捉3只蛐蛐 3/3", main.mTaskDes.text);
         Assert.True(main.mTaskAnim.activeSelf);
 
-        Tap("MainUiDialog", "ButtonClick", "task");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "task");
         var dialog = GameRun.Open<TaskDialog>();
         Assert.Equal("3/3", dialog.mTaskProgress.text);
-        Tap("TaskDialog", "ButtonClick", "reward");
+        GameRun.Tap("TaskDialog", "ButtonClick", "reward");
 
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.Equal(2, ServerData.Instance.mTaskInfo.taskID);
         Assert.Equal("通关初出茅庐第1关", dialog.mTaskDes.text);
         Assert.Equal("通关初出茅庐第1关 0/1", main.mTaskDes.text);
         Assert.True(Sent("ohayoo_game_task", "捕捉3只蛐蛐"));
-        Tap("TaskDialog", "ButtonClick", "reward");
+        GameRun.Tap("TaskDialog", "ButtonClick", "reward");
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.True(OnScreen("任务还未完成"));
     }
@@ -170,11 +152,11 @@ public class MainSceneTests
     {
         var main = EnterMain();
         Assert.True(main.mRedSignIn.gameObject.activeSelf);
-        Tap("MainUiDialog", "ButtonClick", "signIn");
-        Tap("SignInDialog", "ButtonClick", "reward");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "signIn");
+        GameRun.Tap("SignInDialog", "ButtonClick", "reward");
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.False(main.mRedSignIn.gameObject.activeSelf);
-        Tap("SignInDialog", "ButtonClick", "reward");
+        GameRun.Tap("SignInDialog", "ButtonClick", "reward");
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.Equal(2, ServerData.Instance.mSignInDayIndex);
         Assert.True(OnScreen("今日已签到"));
@@ -184,11 +166,11 @@ public class MainSceneTests
         Engine.SendToAll("OnApplicationFocus", false);
         long yesterday = WorldTimeManager.Instance.TimestampNow() - 24L * 3600 * 1000;
         PlayerPrefs.SetString("LASH_LOGIN_TIME_KYE", yesterday.ToString());
-        Restart();
+        GameRun.Restart();
         GameRun.Enter(Constant.MAIN_SCENE);
-        Tap("MainUiDialog", "ButtonClick", "signIn");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "signIn");
         // The second day's item is the one lit.
-        Tap("SignInDayItem#1", "ButtonClick");
+        GameRun.Tap("SignInDayItem#1", "ButtonClick");
         Assert.Equal(750, UserModel.Instance.mGold);
         Assert.Equal(3, ServerData.Instance.mSignInDayIndex);
     }
@@ -197,22 +179,22 @@ public class MainSceneTests
     public void SampleRewardPaysOnceEnoughCricketsAreCollected()
     {
         EnterMain();
-        Tap("MainUiDialog", "ButtonClick", "sample");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "sample");
         var dialog = GameRun.Open<SampleDialog>();
         Assert.Equal("3/3", dialog.mTaskProgress.text);
-        Tap("SampleDialog", "ButtonClick", "reward");
+        GameRun.Tap("SampleDialog", "ButtonClick", "reward");
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.Equal("3/5", dialog.mTaskProgress.text);
-        Tap("SampleDialog", "ButtonClick", "reward");
+        GameRun.Tap("SampleDialog", "ButtonClick", "reward");
         Assert.Equal(600, UserModel.Instance.mGold);
         Assert.True(OnScreen("未达到领奖条件"));
 
         // Quality 5 holds the first guide cricket, 1005.
-        Tap("SampleDialog", "ButtonClick", "next");
-        Tap("SampleDialog", "ButtonClick", "next");
-        Tap("SampleDialog", "ButtonClick", "previous");
-        Tap("SampleDialog", "ButtonClick", "next");
-        Tap("SampleItem", "ShowSampleInfo");
+        GameRun.Tap("SampleDialog", "ButtonClick", "next");
+        GameRun.Tap("SampleDialog", "ButtonClick", "next");
+        GameRun.Tap("SampleDialog", "ButtonClick", "previous");
+        GameRun.Tap("SampleDialog", "ButtonClick", "next");
+        GameRun.Tap("SampleItem", "ShowSampleInfo");
         var info = GameRun.Open<SampleInfoDialog>();
         Assert.Equal(StaticDataInterface.Crickets.GetCricket("1005").Name, info.mName.text);
         Assert.Equal("1", info.mCatchTimes.text);
@@ -222,36 +204,36 @@ public class MainSceneTests
     public void SettingsAreKeptAndThePrivacyDialogSwitchesPersonalisedAds()
     {
         EnterMain();
-        Tap("MainUiDialog", "ButtonClick", "setting");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "setting");
         Program.Set("SettingDialog", "mSound", "false");
-        Tap("SettingDialog", "SoundEvent", "false");
+        GameRun.Tap("SettingDialog", "SoundEvent", "false");
         Program.Set("SettingDialog", "mMusic", "false");
-        Tap("SettingDialog", "MusicEvent", "false");
-        Tap("SettingDialog", "ButtonClick", "close");
+        GameRun.Tap("SettingDialog", "MusicEvent", "false");
+        GameRun.Tap("SettingDialog", "ButtonClick", "close");
         Assert.Null(GameRun.Open<SettingDialog>());
 
-        Tap("MainUiDialog", "ButtonClick", "setting");
-        Tap("SettingDialog", "ButtonClick", "privacy");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "setting");
+        GameRun.Tap("SettingDialog", "ButtonClick", "privacy");
         var agreement = GameRun.Open<AgreementDialog>();
         Assert.Equal("https://privacy.example/policy-android.html", GameRun.Open<Kogarasi.WebView.Android.WebViewBehavior>().url);
-        Tap("AgreementDialog", "ButtonClick", "ads");
+        GameRun.Tap("AgreementDialog", "ButtonClick", "ads");
         Assert.True(agreement.mAdsRoot.activeSelf);
         Assert.True(agreement.mAdsOpen.activeSelf);
-        Tap("AgreementDialog", "AdsOpen", "false");
+        GameRun.Tap("AgreementDialog", "AdsOpen", "false");
         Assert.False(UserModel.Instance.mAdsPush);
         Assert.True(agreement.mAdsClose.activeSelf);
         Assert.True(LGAndroidAdTools.PersonalizedAdsBlocked);
-        Tap("AgreementDialog", "CloseButton", "ads_close");
+        GameRun.Tap("AgreementDialog", "CloseButton", "ads_close");
         Assert.False(agreement.mAdsRoot.activeSelf);
-        Tap("AgreementDialog", "CloseButton", "close");
+        GameRun.Tap("AgreementDialog", "CloseButton", "close");
 
-        Tap("MainUiDialog", "ButtonClick", "ChangeName");
-        Tap("NickNameDialog", "ButtonClick", "ok");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "ChangeName");
+        GameRun.Tap("NickNameDialog", "ButtonClick", "ok");
         Assert.NotNull(GameRun.Open<NickNameDialog>());
         Assert.True(OnScreen("名字不能为空"));
 
         Engine.SendToAll("OnApplicationFocus", false);
-        Restart();
+        GameRun.Restart();
         Assert.False(AudioManager.Instance.mSoundEnable);
         Assert.False(AudioManager.Instance.mBgmEnable);
         Assert.False(ServerData.Instance.mAdsPush);
@@ -264,7 +246,7 @@ public class MainSceneTests
         ServerData.Instance.mAdsRewardDownTime = 200;
         Program.Tap("MainUiDialog", "ButtonGMClick", "30");
         Assert.Equal(60, UserModel.Instance.mAdsRewardDownTime);
-        Tap("MainUiDialog", "ButtonClick", "passLevel");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "passLevel");
         Assert.Equal(2, UserModel.Instance.mGameLevelInfo.levelID);
         Assert.False(main.mLockBuilding.gameObject.activeSelf);
     }
@@ -273,15 +255,15 @@ public class MainSceneTests
     public void QuittingAndStartingAgainRestoresTheGameAndCatchesUpTimeAway()
     {
         EnterMain();
-        Tap("MainUiDialog", "ButtonClick", "task");
-        Tap("TaskDialog", "ButtonClick", "reward");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "task");
+        GameRun.Tap("TaskDialog", "ButtonClick", "reward");
         ApiHelper.PassGameLevel();
         ApiHelper.UpgradeBuilding(BuildingType.UpHp);
         // Saved by the 60 s autosave an hour ago.
         ServerData.Instance.mLastReflashTime -= 3600 * 1000;
         ServerData.Instance.mAdsRewardDownTime = 200;
         World.RunSeconds(60);
-        Restart();
+        GameRun.Restart();
 
         Assert.Equal(400, ServerData.Instance.mGold);
         Assert.Equal(3, ServerData.Instance.mCrickets.Count);

@@ -13,7 +13,7 @@ public class StartTests
         GameRun.Enter(Constant.CATCH_CRICKET_SCENE);
 
         GameRun.Boot();
-        GameRun.FinishStartGuide();
+        GameRun.FinishGuides();
         GameRun.Enter(Constant.MAIN_SCENE);
         MainUiDialog main = GameRun.Open<MainUiDialog>();
         Assert.NotNull(main);

@@ -1,0 +1,75 @@
+using System.Linq;
+using SydaVan.Core;
+using UnityEngine;
+using Xunit;
+
+// The guide: a new player is led through the first catches, and the save begins once that group is done.
+public class GuideTests
+{
+    static void Read() => GameRun.Tap("GuideManager", "DialogClickEvent");
+
+    static void TakeTheCatch()
+    {
+        Assert.True(Engine.RunUntil(() => GameRun.Open<CatchCricketInfoDialog>() != null, 500), "nothing caught");
+        World.RunSeconds(2);
+        GameRun.Tap("CatchCricketInfoDialog", "ButtonClick");
+    }
+
+    [Fact]
+    public void TheStartGuideLeadsTheFirstCatchesAndTheSaveKeepsThem()
+    {
+        GameRun.Boot();
+        GameRun.Enter(Constant.CATCH_CRICKET_SCENE);
+        Read();
+        Program.Command("drag GuideDraw1_2 540 260 500 1670");
+        World.RunSeconds(3);
+        Read();
+        Read();
+        TakeTheCatch();
+        Program.Command("drag GuideDraw1_5 540 260 500 1670");
+        World.RunSeconds(3);
+        for (int i = 6; i <= 11; i++)
+        {
+            Read();
+        }
+        Assert.Contains(1, UserModel.Instance.mFinishedGuideGroupList);
+        TakeTheCatch();
+        // The third call of the guide is caught by the player's own throw.
+        Program.Command("drag CastController 540 260 536 660");
+        TakeTheCatch();
+        // The quota is met: the round's summary, then home.
+        TakeTheCatch();
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.MAIN_SCENE, 500), "never back in the main scene");
+        Assert.Equal(3, UserModel.Instance.mCrickets.Count);
+        Engine.SendToAll("OnApplicationFocus", false);
+
+        GameRun.Restart();
+        GameRun.Enter(Constant.MAIN_SCENE);
+        Assert.Equal(3, UserModel.Instance.mCrickets.Count);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void TheFightRulesHoldTheFirstRoundUntilRead()
+    {
+        GameRun.Boot();
+        foreach (string id in new[] { "1001", "1003", "1005" })
+        {
+            ApiHelper.GetCricketsById(id);
+        }
+        ApiHelper.AddFinishedGuideGroupID(1);
+        ApiHelper.RefreshGuide(2, 6);
+        GameRun.Enter(Constant.MAIN_SCENE);
+        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
+        GameRun.Tap("GameLevelDialog", "ButtonClick", "startFight");
+        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.BATTLE_SCENE, 500));
+
+        World.RunSeconds(20);
+        Assert.NotNull(GuideManager.Instance.GetCurGuideItem());
+        Assert.False(BattleContext.Instance.mIsRunning);
+        Read();
+        Assert.True(BattleContext.Instance.mIsRunning);
+        Assert.Contains(2, UserModel.Instance.mFinishedGuideGroupList);
+    }
+}
