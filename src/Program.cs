@@ -398,26 +398,24 @@ public static class Program
                 Set(words[1], words[2], words.Length > 3 ? words[3] : "");
                 break;
             case "click":
+            case "drag":
+                // drag GameObject x1 y1 x2 y2: a pointer drag on the object from one screen point to another.
                 GameObject go = GameObject.Find(words[1]);
                 if (go == null)
                 {
                     Debug.LogWarning("no object " + words[1]);
                     break;
                 }
-                EventSystem.Click(go, go.transform.position);
-                Engine.Frame();
-                break;
-            case "drag":
-                // drag GameObject x1 y1 x2 y2: a pointer drag on the object from one screen point to another.
-                string[] drag = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                GameObject dragged = GameObject.Find(drag[1]);
-                if (dragged == null)
+                if (words[0] == "click")
                 {
-                    Debug.LogWarning("no object " + drag[1]);
-                    break;
+                    EventSystem.Click(go, go.transform.position);
                 }
-                float[] p = drag.Skip(2).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
-                EventSystem.Drag(dragged, new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
+                else
+                {
+                    float[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(2)
+                        .Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+                    EventSystem.Drag(go, new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
+                }
                 Engine.Frame();
                 break;
             case "focus":
