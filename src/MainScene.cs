@@ -269,15 +269,14 @@ public class MainScene : CustomBehaviour,IMessageHandler
         bool isOpen = UserModel.Instance.mGameLevelInfo.levelID > StaticDataInterface.Configs.GetIntDataById("OpenFunctionBuilding");
         if (buildType == BuildingType.None || !isOpen)
         {
-            // Integer RandomRange is called with Count - 1 as its upper bound.
-            DialogManager.Instance.AddTipDialog(mBuildTip[UnityHelper.RandomRange(0, mBuildTip.Count - 1)]);
+            DialogManager.Instance.AddTipDialog(mBuildTip[UnityHelper.RandomRange(0, mBuildTip.Count)]);
             return;
         }
 
         Static_Building_t buildinfo = StaticDataInterface.Building.GetBuildInfo(buildType, 0);
         if (UserModel.Instance.mGameLevelInfo.levelID <= buildinfo.RequireGameLevel)
         {
-            DialogManager.Instance.AddTipDialog(mBuildTip[UnityHelper.RandomRange(0, mBuildTip.Count - 1)]);
+            DialogManager.Instance.AddTipDialog(mBuildTip[UnityHelper.RandomRange(0, mBuildTip.Count)]);
             return;
         }
 
