@@ -203,31 +203,6 @@ namespace DG.Tweening
         public Sequence Insert(float atPosition, Tween t) => Add(atPosition, t, null);
         public Sequence AppendInterval(float interval) { m_Duration += interval; return this; }
         public Sequence AppendCallback(TweenCallback callback) => Add(m_Duration, null, callback);
-        public Sequence InsertCallback(float atPosition, TweenCallback callback) => Add(atPosition, null, callback);
-
-        public Sequence Prepend(Tween t)
-        {
-            float d = t.m_Delay + t.FullDuration;
-            foreach (Item i in m_Items) i.m_Time += d;
-            m_Duration += d;
-            m_Items.Insert(0, new Item { m_Time = 0, m_Tween = t });
-            t.m_InSequence = true;
-            DOTween.s_Tweens.Remove(t);
-            return this;
-        }
-
-        public Sequence PrependInterval(float interval)
-        {
-            foreach (Item i in m_Items) i.m_Time += interval;
-            m_Duration += interval;
-            return this;
-        }
-
-        public Sequence PrependCallback(TweenCallback callback)
-        {
-            m_Items.Insert(0, new Item { m_Time = 0, m_Callback = callback });
-            return this;
-        }
 
         internal override void Apply(float loopTime, int loopIndex, bool loopChanged)
         {
@@ -331,8 +306,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int PauseAll() { foreach (Tween t in s_Tweens) t.m_Playing = false; return s_Tweens.Count; }
-        public static int PlayAll() { foreach (Tween t in s_Tweens) t.m_Playing = true; return s_Tweens.Count; }
     }
 
     public interface IDOTweenInit { }
@@ -385,8 +358,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static void TogglePause(this Tween t) => t.m_Playing = !t.m_Playing;
-
         /// <summary>Sends the tween to its end: final values and its callbacks.</summary>
         public static void Complete(this Tween t)
         {
@@ -413,19 +384,9 @@ namespace DG.Tweening
             t.m_Playing = false;
         }
 
-        public static void PlayForward(this Tween t) => t.Play();
-        public static void Goto(this Tween t, float to, bool andPlay = false)
-        {
-            t.m_Elapsed = t.m_Delay + to;
-            t.GotoTime(to);
-            t.m_Playing = andPlay;
-        }
-
         public static bool IsPlaying(this Tween t) => t != null && !t.m_Killed && t.m_Playing && !t.m_Completed;
         public static bool IsActive(this Tween t) => t != null && !t.m_Killed;
-        public static bool IsComplete(this Tween t) => t != null && t.m_Completed;
         public static float Duration(this Tween t, bool includeLoops = true) => includeLoops ? t.FullDuration : t.m_Duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true) => Math.Max(0, t.m_Elapsed - t.m_Delay);
     }
 
     static class EaseManager

@@ -16,10 +16,6 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3> DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
             On(DOTween.To(() => t.position, v => t.position = v, endValue, duration), t);
-        public static TweenerCore<float> DOMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
-            On(DOTween.To(() => t.position.x, v => t.position = new Vector3(v, t.position.y, t.position.z), endValue, duration), t);
-        public static TweenerCore<float> DOMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
-            On(DOTween.To(() => t.position.y, v => t.position = new Vector3(t.position.x, v, t.position.z), endValue, duration), t);
         public static TweenerCore<Vector3> DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
             On(DOTween.To(() => t.localPosition, v => t.localPosition = v, endValue, duration), t);
         public static TweenerCore<float> DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
@@ -77,12 +73,6 @@ namespace DG.Tweening
             On(DOTween.ToColor(() => target.color, c => target.color = c, endValue, duration), target);
         public static TweenerCore<float> DOFade(this CanvasGroup target, float endValue, float duration) =>
             On(DOTween.To(() => target.alpha, a => target.alpha = a, endValue, duration), target);
-        public static TweenerCore<float> DOFillAmount(this Image target, float endValue, float duration) =>
-            On(DOTween.To(() => target.fillAmount, a => target.fillAmount = a, endValue, duration), target);
-        public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
-            On(DOTween.To(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration), target);
-        public static TweenerCore<Vector2> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
-            On(DOTween.To(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration), target);
 
         // Sprite module
         public static TweenerCore<Color> DOFade(this SpriteRenderer target, float endValue, float duration) =>

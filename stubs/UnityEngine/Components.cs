@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size * 0.5f;
     }
 
     public class Shader : Object
@@ -48,10 +47,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public float GetFloat(string name) => m_Values.TryGetValue(name, out object v) ? (float)v : 0f;
         public void SetVector(string name, Vector4 value) => m_Values[name] = value;
-        public Vector4 GetVector(string name) => m_Values.TryGetValue(name, out object v) ? (Vector4)v : default;
-        public void SetColor(string name, Color value) => m_Values[name] = value;
         public void SetInt(string name, int value) => m_Values[name] = value;
-        public bool HasProperty(string name) => true;
     }
 
     public class AudioClip : Object
@@ -63,21 +59,14 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
-
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
         public Vector2 size = Vector2.one;
-        public SpriteDrawMode drawMode;
     }
 
     public class LineRenderer : Renderer
@@ -87,7 +76,6 @@ namespace UnityEngine
         public Color endColor = Color.white;
         public float startWidth = 1f;
         public float endWidth = 1f;
-        public bool useWorldSpace = true;
 
         public int positionCount
         {
@@ -114,7 +102,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public bool applyRootMotion;
         public string currentState { get; private set; } = "";
 
         public void Play(string stateName) => currentState = stateName;
@@ -122,10 +109,8 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) => currentState = stateName;
         public void CrossFade(string stateName, float normalizedTransitionDuration) => currentState = stateName;
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => currentState = stateName;
-        public void SetTrigger(string name) { }
         public void SetBool(string name, bool value) { }
         public void SetFloat(string name, float value) { }
-        public void SetInteger(string name, int value) { }
     }
 
     public class Animation : Behaviour
@@ -141,8 +126,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = clip != null;
@@ -153,22 +136,13 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
-    public class AudioListener : Behaviour { }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     /// <summary>A camera over a 1080x1920 screen: orthographic cameras map screen pixels to world units.</summary>
     public class Camera : Behaviour
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
-        public int cullingMask = -1;
         public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main
@@ -197,8 +171,6 @@ namespace UnityEngine
             return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-
         public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(p), Vector3.forward);
     }
 
@@ -207,18 +179,11 @@ namespace UnityEngine
         public Vector3 origin;
         public Vector3 direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
         public int sortingOrder;
-        public bool overrideSorting;
-        public float scaleFactor = 1f;
     }
 
     public class CanvasGroup : Behaviour
@@ -226,29 +191,20 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
-
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     /// <summary>No physics here: MovePosition moves the body's transform at once.</summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float gravityScale = 1f;
-        public bool isKinematic;
-        public RigidbodyType2D bodyType;
         public Vector2 position { get => transform.position; set => MovePosition(value); }
 
         public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
-        public void MoveRotation(float angle) => transform.rotation = Quaternion.Euler(0, 0, angle);
-        public void AddForce(Vector2 force) { }
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
 
         public virtual Vector2 ClosestPoint(Vector2 p) => transform.position;
@@ -265,13 +221,6 @@ namespace UnityEngine
             return d.magnitude <= radius ? p : c + d.normalized * radius;
         }
     }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-    }
-
-    public class PolygonCollider2D : Collider2D { }
 
     public class Collision2D
     {

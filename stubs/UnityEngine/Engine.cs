@@ -48,7 +48,6 @@ namespace UnityEngine
         /// <summary>How many exceptions the game's scripts threw into the engine (each one is logged).</summary>
         public static int ExceptionCount { get; private set; }
 
-        public static int FrameCount => s_Frame;
         public static string ActiveScene => s_ActiveScene;
 
         /// <summary>Registers how a scene is built: the builder creates the scene's objects.</summary>
@@ -616,11 +615,10 @@ namespace UnityEngine
             public MonoBehaviour m_Owner;
             public string m_Method;
             public double m_Time;
-            public float m_Repeat;
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            s_Invokes.Add(new InvokeItem { m_Owner = owner, m_Method = method, m_Time = s_Time + time, m_Repeat = repeat });
+        internal static void Invoke(MonoBehaviour owner, string method, float time) =>
+            s_Invokes.Add(new InvokeItem { m_Owner = owner, m_Method = method, m_Time = s_Time + time });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             s_Invokes.RemoveAll(i => i.m_Owner == owner && (method == null || i.m_Method == method));
@@ -633,8 +631,7 @@ namespace UnityEngine
             foreach (InvokeItem item in s_Invokes.ToArray())
             {
                 if (!s_Invokes.Contains(item) || item.m_Time > s_Time + 1e-9) continue;
-                if (item.m_Repeat > 0) item.m_Time += item.m_Repeat;
-                else s_Invokes.Remove(item);
+                s_Invokes.Remove(item);
                 if (item.m_Owner) Call(item.m_Owner, item.m_Method);
             }
         }
@@ -852,13 +849,8 @@ namespace UnityEngine
     {
         public static float deltaTime => Engine.FrameTime;
         public static float fixedDeltaTime => Engine.FrameTime;
-        public static float unscaledDeltaTime => Engine.FrameTime;
-        public static float smoothDeltaTime => Engine.FrameTime;
         public static float time => (float)Engine.s_Time;
-        public static float unscaledTime => (float)Engine.s_Time;
         public static float realtimeSinceStartup => (float)Engine.s_Time;
-        public static float timeSinceLevelLoad => (float)Engine.s_Time;
-        public static int frameCount => Engine.s_Frame;
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -881,8 +873,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -916,7 +906,6 @@ namespace UnityEngine
     {
         public bool isDone { get; private set; }
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 

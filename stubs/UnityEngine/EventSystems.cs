@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData : AbstractEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -34,8 +33,6 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public int pointerId { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject rawPointerPress { get; set; }
     }
 
     public class UIBehaviour : MonoBehaviour

@@ -38,8 +38,6 @@ namespace UnityEngine
         public static void LogError(object message) => Write("[Error] ", message);
         public static void LogError(object message, Object context) => Write("[Error] ", message);
         public static void LogException(Exception exception) => Write("[Exception] ", exception);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write("[Error] ", string.Format(format, args));
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void Assert(bool condition) { }
     }
@@ -55,15 +53,11 @@ namespace UnityEngine
 
         public static string version => "1.0.0";
         public static string identifier => "com.game.cricket";
-        public static string productName => "Cricket";
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         /// <summary>PLAYER_DATA_DIR names the folder that keeps PlayerPrefs and the persistent data.</summary>
         public static string persistentDataPath
@@ -76,9 +70,7 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string dataPath => BaseDirectory;
         public static string streamingAssetsPath => Path.Combine(BaseDirectory, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
 
         public static void OpenURL(string url) => Debug.Log("[Application] OpenURL " + url);
 
@@ -103,13 +95,8 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi => 326;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
     }
 
     public enum KeyCode { None, Space, Escape, Return, A, E, Q, R, W, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0 }
@@ -135,10 +122,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => false;
-        public static float GetAxis(string axisName) => 0f;
     }
 
     /// <summary>Player preferences, kept in a JSON file under Application.persistentDataPath.</summary>
@@ -284,7 +269,6 @@ namespace UnityEngine
             }
         }
 
-        public static void UnloadUnusedAssets() { }
     }
 
     // ---- attributes ----
@@ -299,7 +283,6 @@ namespace UnityEngine
     public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute

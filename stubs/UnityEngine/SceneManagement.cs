@@ -7,8 +7,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => name == Engine.s_ActiveScene;
-        public bool IsValid() => !string.IsNullOrEmpty(name);
     }
 
     public enum LoadSceneMode { Single, Additive }
