@@ -11,22 +11,9 @@ public class CricketTests
     // point1_click..point4_click that Program builds into each catch scene.
     static readonly string[] Throws = { "510 620", "570 620", "560 640", "536 660" };
 
-    /// <summary>A player past the start guide, with the guide's crickets caught, in the main scene.</summary>
-    static MainUiDialog EnterMain(int guideCrickets = 0)
-    {
-        GameRun.Boot();
-        for (int i = 0; i < guideCrickets; i++)
-        {
-            ApiHelper.CatchCrickets(1);
-        }
-        GameRun.FinishGuides();
-        GameRun.Enter(Constant.MAIN_SCENE);
-        return GameRun.Open<MainUiDialog>();
-    }
-
     static CatchDialog EnterCatch()
     {
-        EnterMain();
+        GameRun.EnterMain();
         GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
         GameRun.Tap("SelectItem", "ButtonClick", "entry");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.CATCH_CRICKET_SCENE, 500));
@@ -54,7 +41,7 @@ public class CricketTests
     [Fact]
     public void CatchEntersTheChosenSceneForItsFee()
     {
-        EnterMain();
+        GameRun.EnterMain();
         GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
         var select = GameRun.Open<SelectCatchDialog>();
         Assert.Equal("500", select.mGoldValue.text);
@@ -75,7 +62,7 @@ public class CricketTests
     [Fact]
     public void ShortOfGoldTheRewardVideoEntersFreeAndAFullBackpackIsRefused()
     {
-        EnterMain();
+        GameRun.EnterMain();
         World.RunSeconds(11);
         ApiHelper.UpdateGold(-450);
         GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
@@ -85,7 +72,7 @@ public class CricketTests
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.CATCH_CRICKET_SCENE, 500));
         Assert.Equal(50, UserModel.Instance.mGold);
 
-        EnterMain();
+        GameRun.EnterMain();
         while (ServerData.Instance.IsEnoughBackpack(3))
         {
             ApiHelper.GetCricketsById("1001");
@@ -170,7 +157,7 @@ public class CricketTests
     [Fact]
     public void TheBackpackSortsAndShowsItsCricketsAndFillsALineupSlot()
     {
-        EnterMain(3);
+        GameRun.EnterMain(3);
         ApiHelper.GetCricketsById("1001");
         long spare = UserModel.Instance.mCrickets.Keys.Max();
         GameRun.Tap("MainUiDialog", "ButtonClick", "MyCricket");
@@ -212,7 +199,7 @@ public class CricketTests
     /// <summary>The stall opens after level 2: the guide's crickets and four more, two levels passed.</summary>
     static StallDialog OpenStall()
     {
-        EnterMain(3);
+        GameRun.EnterMain(3);
         for (int i = 0; i < 4; i++)
         {
             ApiHelper.GetCricketsById("1001");

@@ -8,12 +8,11 @@ using Xunit;
 // handlers the prefab buttons call.
 public class FightTests
 {
-    /// <summary>A player past the start guide and the QTE's, in the main scene, with these crickets caught.</summary>
+    /// <summary>A player past the guides, in the main scene, with these crickets caught.</summary>
     static void EnterMain(params string[] crickets)
     {
         GameRun.Boot();
         GameRun.FinishGuides();
-        ApiHelper.AddFinishedGuideGroupID(8, null);
         GameRun.Enter(Constant.MAIN_SCENE);
         foreach (string id in crickets)
         {

@@ -35,6 +35,19 @@ static class GameRun
         }
     }
 
+    /// <summary>A player past the guides, with crickets caught as the start guide catches them, in the main scene.</summary>
+    public static MainUiDialog EnterMain(int crickets = 0)
+    {
+        Boot();
+        for (int i = 0; i < crickets; i++)
+        {
+            ApiHelper.CatchCrickets(1);
+        }
+        FinishGuides();
+        Enter(Constant.MAIN_SCENE);
+        return Open<MainUiDialog>();
+    }
+
     public static T Open<T>() where T : MonoBehaviour => UnityEngine.Object.FindObjectOfType<T>();
 
     /// <summary>A tap on a handler, then the few frames its dialog takes to show.</summary>

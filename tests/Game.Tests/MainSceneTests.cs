@@ -7,18 +7,12 @@ using Xunit;
 // The main scene's jobs, tapped through the handlers the prefab buttons call.
 public class MainSceneTests
 {
-    /// <summary>A player past the start guide, with its three crickets, in the main scene.</summary>
+    /// <summary>A player past the guides, with the start guide's three crickets, in the main scene.</summary>
     static MainUiDialog EnterMain()
     {
-        GameRun.Boot();
-        for (int i = 0; i < 3; i++)
-        {
-            ApiHelper.CatchCrickets(1);
-        }
-        GameRun.FinishGuides();
-        GameRun.Enter(Constant.MAIN_SCENE);
+        MainUiDialog main = GameRun.EnterMain(3);
         LGSDKCore.AppLogService.Events.Clear();
-        return GameRun.Open<MainUiDialog>();
+        return main;
     }
 
     static bool Sent(string eventName, string part) =>
