@@ -150,19 +150,10 @@ public static class Program
         Add<GuideCtrl>("GuideCtrl", parent).mGuideList = steps.ToList();
     }
 
-    /// <summary>The explanations of the fight (group 2) and of the second catch (group 3) that lead to their scenes.</summary>
-    static void MainSceneGuides()
-    {
-        AddGuides(null,
-            Step(2, 1, GuideType.Dialogue), Step(2, 2, GuideType.Dialogue), Step(2, 3, GuideType.Dialogue),
-            Step(2, 4, GuideType.Dialogue), Step(2, 5, GuideType.Dialogue),
-            Step(3, 1, GuideType.Dialogue), Step(3, 2, GuideType.Dialogue), Step(3, 3, GuideType.Dialogue),
-            Step(3, 4, GuideType.Dialogue));
-    }
-
     /// <summary>
     /// The start guide (group 1): calls placed for the player, two guided throws (drag from the cage
-    /// to the call), a third call to catch alone; and the catch scene's part of group 3.
+    /// to the call), a third call to catch alone; and the catch scene's part of group 3 (the other
+    /// steps of groups 2 and 3 sit in the dialogs' prefab files, where their taps are).
     /// </summary>
     static void CatchSceneGuides(CatchDialog dialog, CastController cast, Transform guidePoint)
     {
@@ -181,6 +172,7 @@ public static class Program
             Step(1, 7, GuideType.Dialogue), Step(1, 8, GuideType.Dialogue), Step(1, 9, GuideType.Dialogue),
             Step(1, 10, GuideType.Dialogue),
             Step(1, 11, GuideType.Dialogue, () => dialog.StartGuideIndex("1_11")),
+            Step(3, 4, GuideType.Dialogue),
             Step(3, 5, GuideType.Dialogue, () => dialog.StartGuideIndex("3_5")),
             Step(3, 6, GuideType.Dialogue),
             Step(3, 7, GuideType.Dialogue, null, () => dialog.EndGuideIndex("3_7")));
@@ -217,7 +209,6 @@ public static class Program
         AddCamera();
         var main = Add<MainScene>("MainScene");
         main.mOnHookSprites = Enumerable.Range(0, 4).Select(i => new Sprite { name = "onhook" + i }).ToArray();
-        MainSceneGuides();
     }
 
     /// <summary>

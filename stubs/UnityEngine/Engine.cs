@@ -476,7 +476,7 @@ namespace UnityEngine
             return Invoke(m, mb, m.GetParameters().Length == 0 ? null : args);
         }
 
-        static object Invoke(MethodInfo m, object target, object[] args)
+        internal static object Invoke(MethodInfo m, object target, object[] args)
         {
             try
             {
@@ -757,6 +757,8 @@ namespace UnityEngine
                 case string _:
                 case Delegate _:
                     return v;
+                case Events.UnityEventBase e:
+                    return e.Copy(o => CopyValue(o, map));
                 case Array arr:
                     var copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
                     for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), map), i);

@@ -1,6 +1,8 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent with runtime listeners. Not Unity's code.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent with runtime listeners and the ones a
+// prefab file wires (PrefabFile). Not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -11,8 +13,23 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        /// <summary>Listeners wired in the inspector: none here, the start adds its own at run time.</summary>
-        public int GetPersistentEventCount() => 0;
+        /// <summary>Listeners wired in the inspector: a method of an object in the prefab, with its argument.</summary>
+        [NonSerialized] internal List<(Object m_Target, MethodInfo m_Method, object[] m_Args)> m_Calls = new List<(Object, MethodInfo, object[])>();
+
+        public int GetPersistentEventCount() => m_Calls.Count;
+
+        protected void InvokePersistent()
+        {
+            foreach (var call in m_Calls) Engine.Invoke(call.m_Method, call.m_Target, call.m_Args);
+        }
+
+        /// <summary>A copy for an instantiated object, its listeners' targets mapped into the copy.</summary>
+        internal UnityEventBase Copy(Func<Object, object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            foreach (var call in m_Calls) copy.m_Calls.Add(((Object)map(call.m_Target), call.m_Method, call.m_Args));
+            return copy;
+        }
     }
 
     [Serializable]
@@ -24,6 +41,7 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => m_Listeners.Clear();
         public void Invoke()
         {
+            InvokePersistent();
             foreach (UnityAction a in m_Listeners.ToArray()) a();
         }
     }

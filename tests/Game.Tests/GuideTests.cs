@@ -50,7 +50,7 @@ public class GuideTests
     }
 
     [Fact]
-    public void TheFightRulesHoldTheFirstRoundUntilRead()
+    public void TheFightGuideLeadsFromTheMainScreenThroughTheMapToTheBattle()
     {
         GameRun.Boot();
         foreach (string id in new[] { "1001", "1003", "1005" })
@@ -58,11 +58,22 @@ public class GuideTests
             ApiHelper.GetCricketsById(id);
         }
         ApiHelper.AddFinishedGuideGroupID(1);
-        ApiHelper.RefreshGuide(2, 6);
         GameRun.Enter(Constant.MAIN_SCENE);
-        GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
-        GameRun.Tap("GameLevelDialog", "ButtonClick", "startFight");
-        GameRun.Tap("ReadyBattleDialog", "ButtonClick", "startFight");
+        Program.Command("click FightButton");
+        Engine.RunFrames(5);
+        // 2_2 lays out the map's five pages, its intro held below until 2_3 is read.
+        GameLevelDialog map = GameRun.Open<GameLevelDialog>();
+        Assert.Equal(5, map.mPageRoot.Cast<Transform>().Count(page => page.gameObject.activeSelf));
+        Assert.Equal(-1920 * 5, map.mPageRoot.localPosition.y);
+        Read();
+        World.RunSeconds(2);
+        Assert.Equal(-1920 * 5, map.mPageRoot.localPosition.y);
+        Read();
+        World.RunSeconds(3);
+        Assert.Equal(0, map.mPageRoot.localPosition.y);
+        Program.Command("click GuideLevelArea");
+        Engine.RunFrames(5);
+        Program.Command("click StartFightButton");
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene == Constant.BATTLE_SCENE, 500));
 
         World.RunSeconds(20);
