@@ -82,7 +82,15 @@ public static class Program
         loading.mStartButton.SetActive(false);
         Add<DialogManager>("DialogManager", canvas);
         BuildGuideManager(canvas);
-        Add<PopComponent>("PopComponent", canvas);
+        // The pop-up's title, text and buttons sit under rootNode, hidden until AddPopDialog shows it.
+        var pop = Add<PopComponent>("PopComponent", canvas);
+        pop.rootNode = Node("rootNode", pop.transform).gameObject;
+        pop.rootNode.SetActive(false);
+        pop.tittle = Add<Text>("tittle", pop.rootNode.transform);
+        pop.content = Add<Text>("content", pop.rootNode.transform);
+        pop.textOk = Add<Text>("textOk", Add<Button>("okBtn", pop.rootNode.transform).transform);
+        pop.cancelBtn = Add<Button>("cancelBtn", pop.rootNode.transform).gameObject;
+        pop.textCancel = Add<Text>("textCancel", pop.cancelBtn.transform);
         var tip = Add<TipComponent>("TipComponent", canvas);
         tip.mTipPrefab = new GameObject("TipPrefab");
         tip.mTipPrefab.transform.SetParent(tip.transform, false);
@@ -496,7 +504,7 @@ public static class Program
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The open dialogs and scene scripts, with the text and buttons that are on screen.</summary>
+    /// <summary>The open dialogs and scene scripts, with the text and buttons that are on screen, and each cricket's call with its point.</summary>
     public static void Show()
     {
         Console.WriteLine("== " + Engine.ActiveScene);
@@ -513,11 +521,13 @@ public static class Program
             return;
         }
         Text text = t.GetComponent<Text>();
-        bool shown = t.GetComponent<BaseDialog>() != null || t.GetComponent<Button>() != null
+        bool call = t.GetComponent<VoiceCtrl>() != null;
+        bool shown = t.GetComponent<BaseDialog>() != null || t.GetComponent<Button>() != null || call
             || (text != null && !string.IsNullOrEmpty(text.text)) || depth == 0;
         if (shown)
         {
-            Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && text.text != "" ? ": " + text.text : ""));
+            Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null && text.text != "" ? ": " + text.text : "")
+                + (call ? " at " + t.parent.name : ""));
         }
         foreach (Transform child in t)
         {
