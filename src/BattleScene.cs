@@ -168,11 +168,10 @@ public class BattleScene : CustomBehaviour
             tempCrickinfo.maxHp += addHp;
             tempCrickinfo.curHp = tempCrickinfo.maxHp;
             tempCrickinfo.curMomentum = tempCrickinfo.curMomentum * (100 + add) / 100;
-            // The QTE momentum bonus is added only inside the boost branch, after the percent
-            // scaling.
-            tempCrickinfo.curMomentum += mAddCricketPropertyByQte;
             tempCrickinfo.curAttack = tempCrickinfo.curAttack * (100 + add) / 100;
         }
+        // The QTE momentum bonus is added with or without the boost, after its percent scaling.
+        tempCrickinfo.curMomentum += mAddCricketPropertyByQte;
         // A cricket with no hp left still enters the fight with 1 hp.
         if (tempCrickinfo.curHp <= 0)
         {

@@ -61,7 +61,6 @@ public class MainScene : CustomBehaviour,IMessageHandler
         {
             PlayAnim();
             DialogManager.Instance.CreateDialog("UI/MainUI/MainUiDialog");
-            UserModel.Instance.mFirstEntryMainScene = false;
         } 
         else
         {

@@ -56,9 +56,11 @@ public class MainUiDialog : BaseDialog, IMessageHandler
         // index.
         mSignInButton.SetActive(info != null);
         // The on-hook reward dialog opens only after the entry animation finishes, and only on the
-        // first entry into the main scene with the flag set. The flag is cleared so it opens once.
+        // first entry into the main scene with the flag set. The flag is cleared here, after
+        // MainScene has read it too, so it opens once.
         if (UserModel.Instance.mFirstEntryMainScene)
         {
+            UserModel.Instance.mFirstEntryMainScene = false;
             mMainAnim.PlayAnim(() =>
             {
                 if (UserModel.Instance.mOnHookIsOpened)

@@ -735,11 +735,11 @@ public class ServerData
             // Clears the cached derived stats before GetRealData is read below, so the values are
             // recomputed.
             curCricket.ClearCacheData();
-            // A slot whose result is still None did not fight. It gets one age point back, clamped
-            // to 0..maxFightAge, which cancels the deduction taken for it.
+            // A slot whose result is still None did not fight. On the starting level it gets the
+            // point taken above back, clamped to 0..maxFightAge; later levels took none for it.
             if (cricket.Value.fightResult == FightCricketResult.None)      // 战斗中处于下架状态的蛐蛐未参战，故不进行战斗处理
             {                       
-                curCricket.curFightAge = Utils.CompareNumber(0, curCricket.maxFightAge, curCricket.curFightAge + 1);
+                curCricket.curFightAge = Utils.CompareNumber(0, curCricket.maxFightAge, curCricket.curFightAge + (mFightingLevelID == dtid ? 1 : 0));
                 continue;
             }
             else if(cricket.Value.fightResult == FightCricketResult.Win)
@@ -966,19 +966,17 @@ public class ServerData
             CompleteTask(TaskType.UpgradeBuildLevel, (int)buildType);
         }
 
-        // Raising UpHp lifts every cricket's curHp by the same amount its maxHp grew. This keeps
-        // the damage already taken unchanged.
-        if (buildType == BuildingType.UpHp)
+        // Every upgrade clears each cricket's cached stats, so the new levels count at once.
+        // Raising UpHp also lifts curHp by the same amount maxHp grew (other buildings add 0).
+        // This keeps the damage already taken unchanged.
+        foreach(var cricketInfo in mCrickets)
         {
-            foreach(var cricketInfo in mCrickets)
-            {
-                int hp = cricketInfo.Value.GetRealData().maxHp;
-                // The cache must be cleared between the two GetRealData calls, or both would
-                // return the old maxHp.
-                cricketInfo.Value.ClearCacheData();
-                int dHp = cricketInfo.Value.GetRealData().maxHp-hp;     //获取增加的生命值
-                cricketInfo.Value.curHp += dHp;
-            }
+            int hp = cricketInfo.Value.GetRealData().maxHp;
+            // The cache must be cleared between the two GetRealData calls, or both would
+            // return the old maxHp.
+            cricketInfo.Value.ClearCacheData();
+            int dHp = cricketInfo.Value.GetRealData().maxHp-hp;     //获取增加的生命值
+            cricketInfo.Value.curHp += dHp;
         }
         mServerDataChanged = true;
     }
@@ -1220,7 +1218,7 @@ public class ServerData
         if(_info.Gold>0)
         {
             mGold += _info.Gold;
-            DataAnalyticsManager.Instance.OnGameMoneyFlow(_info.Gold, UserModel.Instance.mGold, DataConstant.Gold_LoginReward);
+            DataAnalyticsManager.Instance.OnGameMoneyFlow(_info.Gold, mGold, DataConstant.Gold_LoginReward);
         }
         if(!string.IsNullOrEmpty(_info.Cricket))
         {
@@ -1260,7 +1258,7 @@ public class ServerData
         mGold += rewardValue;
         mServerDataChanged = true;
 
-        DataAnalyticsManager.Instance.OnGameMoneyFlow(rewardValue, UserModel.Instance.mGold, DataConstant.Gold_LevelReward);   
+        DataAnalyticsManager.Instance.OnGameMoneyFlow(rewardValue, mGold, DataConstant.Gold_LevelReward);   
     }
 
     /// <summary>
@@ -1275,7 +1273,7 @@ public class ServerData
             mGold += _info.RewardGold;
 
             // 关卡进度奖励 金币统计
-            DataAnalyticsManager.Instance.OnGameMoneyFlow(_info.RewardGold, UserModel.Instance.mGold, DataConstant.Gold_LevelProgressReward);
+            DataAnalyticsManager.Instance.OnGameMoneyFlow(_info.RewardGold, mGold, DataConstant.Gold_LevelProgressReward);
         }
         if(!string.IsNullOrEmpty(_info.RewardCricketID))
         {

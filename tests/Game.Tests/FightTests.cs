@@ -205,6 +205,9 @@ public class FightTests
         }
         Assert.True(BattleScene.Instance.mQiShiParticle.isPlaying);
         Assert.Equal(3, Engine.Objects.Count(go => go.activeInHierarchy && go.name == "AddCount"));
+        // A full QTE on level 3 adds its QTEAddProperty, 8, to the momentum, boost or not.
+        GameUnitView self = (GameUnitView)BattleContext.Instance.mSelfTeamList[0].mUnitViewComponent.mUnitView;
+        Assert.Equal(UserModel.Instance.mCrickets[self.mCricketUId].GetRealData().curMomentum + 8, self.mCrickInfo.curMomentum);
     }
 
     [Fact]
@@ -233,7 +236,22 @@ public class FightTests
         GameRun.Tap("GameOverDialog", "ButtonClick", "gold1");
         BackToMain();
         Assert.Equal(gold + 100, UserModel.Instance.mGold);
+        Assert.Contains(ByteDance.Union.LGSDKCore.AppLogService.Events, e => e.Key == "ohayoo_game_moneyflow" && e.Value.Contains("\"moneyleft\":" + (gold + 100) + ",\"reason\":\"关卡奖励\""));
         Assert.NotNull(GameRun.Open<GameLevelDialog>());
+    }
+
+    [Fact]
+    public void OnALaterLevelTheCricketThatNeverFoughtKeepsItsFightAge()
+    {
+        EnterMain("1011", "1011", "1011");
+        ApiHelper.PassGameLevel();
+        MyCricketInfo third = ServerData.Instance.mCrickets[ServerData.Instance.mOnWarCrickets[2].UID];
+        third.curFightAge -= 1;
+        OpenLineup();
+        StartFight();
+        FightToTheEnd();
+        Assert.Equal(FightCricketResult.None, ServerData.Instance.mOnWarCrickets[2].fightResult);
+        Assert.Equal(third.maxFightAge - 1, third.curFightAge);
     }
 
     [Fact]
@@ -297,6 +315,7 @@ public class FightTests
         Assert.Equal("200", GameRun.Open<GameLevelReceiveRewardDialog>().mGoldValue.text);
         GameRun.Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
         Assert.Equal(gold + 200, UserModel.Instance.mGold);
+        Assert.Contains(ByteDance.Union.LGSDKCore.AppLogService.Events, e => e.Key == "ohayoo_game_moneyflow" && e.Value.Contains("\"moneyleft\":" + (gold + 200) + ",\"reason\":\"章节进度奖励\""));
         Assert.True(UserModel.Instance.mGameLevelProgressReward[1]);
         Assert.False(rewards.mGameLevelRewardItems[0].mReceiveRoot.activeSelf);
 

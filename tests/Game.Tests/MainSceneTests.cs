@@ -67,6 +67,25 @@ public class MainSceneTests
     }
 
     [Fact]
+    public void TheAttackAndMomentumBuildingsRaiseTheCricketsAtOnce()
+    {
+        EnterMain();
+        GameRun.Tap("MainUiDialog", "ButtonClick", "passLevel");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "MyCricket");
+        GameRun.Tap("MyCricketDialog", "ButtonClick", "close");
+        GameRun.Tap("MainUiDialog", "ButtonClick", "build");
+        GameRun.Tap("BuildingItemCtrl#1", "ButtonClick");
+        GameRun.Tap("BuildingItemCtrl#2", "ButtonClick");
+        GameRun.Tap("BuildingUpGradeDialog", "ButtonClick", "close");
+
+        GameRun.Tap("MainUiDialog", "ButtonClick", "MyCricket");
+        var backpack = GameRun.Open<MyCricketDialog>();
+        MyCricketInfo cricket = UserModel.Instance.mCrickets[backpack.mScrollRoot.GetComponentInChildren<CricketItem>().mUid];
+        Assert.Equal((cricket.curAttack * 110 / 100).ToString(), backpack.mAttack.text);
+        Assert.Equal((cricket.curMomentum * 110 / 100).ToString(), backpack.mMomentum.text);
+    }
+
+    [Fact]
     public void IdleGoldIsCollectedDoubledAfterTheRewardVideo()
     {
         EnterMain();
@@ -89,6 +108,20 @@ public class MainSceneTests
         GameRun.Tap("MainUiDialog", "ButtonClick", "onhook");
         GameRun.Tap("OnHookRewardDialog", "ButtonClick", "getGold");
         Assert.Equal(600, ServerData.Instance.mGold);
+    }
+
+    [Fact]
+    public void IdleGoldWaitingAtTheStartOpensItsDialogOnEntry()
+    {
+        GameRun.Boot();
+        GameRun.FinishGuides();
+        // Ten minutes away since the last claim, saved on leaving the app.
+        ServerData.Instance.mLastReceiveOnHookTimestamp -= 10 * 60 * 1000;
+        Engine.SendToAll("OnApplicationFocus", false);
+        GameRun.Restart();
+        GameRun.Enter(Constant.MAIN_SCENE);
+        Assert.True(Engine.RunUntil(() => GameRun.Open<OnHookRewardDialog>() != null, 500), "the idle gold never showed");
+        Assert.Equal("50", GameRun.Open<OnHookRewardDialog>().mCurGold.text);
     }
 
     [Fact]
@@ -156,7 +189,7 @@ public class MainSceneTests
         Assert.True(OnScreen("今日已签到"));
 
         // The next day ReflashDataManager clears the day's sign-in.
-        Assert.True(Sent("ohayoo_game_moneyflow", "签到奖励"));
+        Assert.True(Sent("ohayoo_game_moneyflow", "\"moneyleft\":600,\"reason\":\"签到奖励\""));
         Engine.SendToAll("OnApplicationFocus", false);
         long yesterday = WorldTimeManager.Instance.TimestampNow() - 24L * 3600 * 1000;
         PlayerPrefs.SetString("LASH_LOGIN_TIME_KYE", yesterday.ToString());
