@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the built-in components the scripts use (camera,
 // renderers, animator, audio, 2D physics bodies) and the assets they hold. Not Unity's code: they
-// keep the values that are set on them; nothing is drawn, played or simulated.
+// keep the values that are set on them; nothing is drawn, played or simulated (the engine's loop
+// only keeps the bodies' circle colliders apart).
 using System;
 using System.Collections.Generic;
 

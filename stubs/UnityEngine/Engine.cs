@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's running part: the player loop (Awake/OnEnable/Start/FixedUpdate/
-// Update/coroutines/Invoke/LateUpdate/destruction), scene loading through builders that the start
-// registers, copies made by Instantiate, and blank placeholders for the serialized references that
-// a scene or prefab would hold. Not Unity's code: deterministic, driven by a call, no wall clock.
+// Update/coroutines/Invoke/LateUpdate/destruction), the 2D physics keeping bodies' circle colliders
+// apart after each fixed step, scene loading through builders that the start registers, copies made
+// by Instantiate, and blank placeholders for the serialized references that a scene or prefab would
+// hold. Not Unity's code: deterministic, driven by a call, no wall clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -102,6 +103,7 @@ namespace UnityEngine
                 }
             }
             SendToRunning("FixedUpdate");
+            SeparateBodies();
             SendToRunning("Update");
             RunCoroutines(false);
             RunInvokes();
@@ -115,6 +117,32 @@ namespace UnityEngine
             {
                 System.Threading.Thread.Sleep((int)(FrameTime * 1000));
             }
+        }
+
+        /// <summary>
+        /// What the 2D physics does here: two bodies' circle colliders that overlap are pushed apart
+        /// along the line between their centres, half the overlap each (along x when they coincide).
+        /// </summary>
+        static void SeparateBodies()
+        {
+            CircleCollider2D[] circles = s_Objects.Where(go => go.activeInHierarchy && go.GetComponent<Rigidbody2D>() != null)
+                .Select(go => go.GetComponent<CircleCollider2D>()).Where(c => c != null && c.enabled).ToArray();
+            for (int i = 0; i < circles.Length; i++)
+            {
+                for (int j = i + 1; j < circles.Length; j++)
+                {
+                    CircleCollider2D a = circles[i], b = circles[j];
+                    Vector2 between = (Vector2)b.transform.position + b.offset - ((Vector2)a.transform.position + a.offset);
+                    float overlap = Radius(a) + Radius(b) - between.magnitude;
+                    if (overlap <= 0) continue;
+                    Vector2 push = (between == Vector2.zero ? Vector2.right : between.normalized) * (overlap / 2);
+                    Rigidbody2D ra = a.GetComponent<Rigidbody2D>(), rb = b.GetComponent<Rigidbody2D>();
+                    ra.MovePosition(ra.position - push);
+                    rb.MovePosition(rb.position + push);
+                }
+            }
+
+            float Radius(CircleCollider2D c) => c.radius * Mathf.Max(Mathf.Abs(c.transform.lossyScale.x), Mathf.Abs(c.transform.lossyScale.y));
         }
 
         /// <summary>Sends a message with arguments to every live behaviour (e.g. OnApplicationFocus).</summary>

@@ -174,6 +174,29 @@ public class FightTests
     }
 
     [Fact]
+    public void TwoCricketsPutOnTheSamePointMidRoundAreKeptApartAndFightToAWinner()
+    {
+        EnterMain("1001", "1003", "1005");
+        OpenLineup();
+        StartFight();
+        Assert.True(Engine.RunUntil(() => BattleContext.Instance != null && BattleContext.Instance.mIsRunning, 1000));
+        UnitEntity[] units = BattleContext.Instance.mSelfTeamList.Concat(BattleContext.Instance.mEnemyTeamList).ToArray();
+        Engine.RunFrames(50);
+        // Held on one point for two seconds (the unit moves its object), the two would stay there for
+        // ever, each sent back to turn toward the other, unless the 2D physics parts them.
+        for (int i = 0; i < 100; i++)
+        {
+            foreach (UnitEntity unit in units)
+            {
+                unit.mPosition = new Vector3(0, 0, unit.mPosition.z);
+            }
+            Engine.RunFrames(1);
+        }
+
+        Assert.True(Engine.RunUntil(() => UserModel.Instance.mOnWarCrickets[0].fightResult != FightCricketResult.None, 10000), "the round never ended");
+    }
+
+    [Fact]
     public void TheSpeedButtonSpeedsTheBattleUpAndIsKept()
     {
         EnterMain("1001", "1003", "1005");
