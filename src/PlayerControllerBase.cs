@@ -104,6 +104,8 @@ public class PlayerControllerBase : CustomBehaviour
     protected void MoveDirection(Vector3 dir)
     {
         UnitEntity curUnit = BattleContext.Instance.mSelfUnit;
+        if(curUnit == null || curUnit.mIsDead)
+            return;
         BehaviorExecutionEntity mBehaviorExecution = curUnit.mBehaviorComponent.mCurBehaviorExecution;
         if(mBehaviorExecution != null)
         {
@@ -124,7 +126,7 @@ public class PlayerControllerBase : CustomBehaviour
     protected void StopMove()
     {
         UnitEntity curUnit = BattleContext.Instance.mSelfUnit;
-        if(curUnit.mIsDead)
+        if(curUnit == null || curUnit.mIsDead)
             return;
         BehaviorExecutionEntity mBehaviorExecution = curUnit.mBehaviorComponent.mCurBehaviorExecution;
         if(mBehaviorExecution != null)

@@ -29,6 +29,22 @@ public class EntityTests
     }
 
     [Fact]
+    public void AUnitSkipsAnEmptySlotInItsSkillList()
+    {
+        MasterEntity.Destroy();
+        MasterEntity.Create();
+        var data = Sirenix.Serialization.SerializationUtility.DeserializeValue<UnitDataObject>(
+            Resources.Load<TextAsset>("Data/Unit_Cricket").bytes, Sirenix.Serialization.DataFormat.JSON);
+        data.SkillList.Add(null);
+
+        var unit = Entity.CreateWithParent<UnitEntity>(BattleContext.Instance, data);
+
+        Assert.Single(unit.mSkillList);
+        Assert.Null(unit.GetSkillAbility("Skill_Unknown"));
+        MasterEntity.Destroy();
+    }
+
+    [Fact]
     public void AWaitResumesOnlyAfterTheTimerHasPassedIt()
     {
         MasterEntity.Destroy();

@@ -197,6 +197,29 @@ public class FightTests
     }
 
     [Fact]
+    public void ACricketFacingItsFoeWithinReachStandsInsteadOfCircling()
+    {
+        EnterMain("1001", "1003", "1005");
+        OpenLineup();
+        StartFight();
+        Assert.True(Engine.RunUntil(() => BattleContext.Instance != null && BattleContext.Instance.mIsRunning, 1000));
+        UnitEntity self = BattleContext.Instance.mSelfTeamList[0];
+        UnitEntity enemy = BattleContext.Instance.mEnemyTeamList[0];
+        // 0.2 apart edge to edge, within the attack range of 0.5, between two strikes: the foe
+        // straight ahead, then a degree to the left of a cricket turned a degree right (359 and 1).
+        foreach (float side in new[] { 0f, 0.02f })
+        {
+            self.mBehaviorComponent.mCurBehaviorExecution?.EndExecute();
+            self.mAttackComponent.mAttackIntervalTime = 1;
+            self.mPosition = new Vector3(0, -1, self.mPosition.z);
+            enemy.mPosition = new Vector3(-side, 0.2f, enemy.mPosition.z);
+            self.mUnitViewComponent.SetRotation(side == 0 ? 0 : -1);
+            self.mAIComponent.Update(Time.fixedDeltaTime);
+            Assert.Null(self.mBehaviorComponent.mCurBehaviorExecution);
+        }
+    }
+
+    [Fact]
     public void TheSpeedButtonSpeedsTheBattleUpAndIsKept()
     {
         EnterMain("1001", "1003", "1005");

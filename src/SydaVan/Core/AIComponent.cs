@@ -262,9 +262,8 @@ namespace SydaVan.Core
             rotation = MathHelper.FixAngel(rotation);
 
             // No turning is needed once the unit faces within ATTACK_MAX_ANGEL_OFFSET of the
-            // target's attack point. Both angles are normalized first, but the difference is not
-            // wrapped.
-            if (Mathf.Abs(MathHelper.FixAngel(GetTargetAttackPointAOffsetAngel()) - rotation) < GameConstant.ATTACK_MAX_ANGEL_OFFSET)
+            // target's attack point. The difference is wrapped, so 359 and 1 are 2 apart.
+            if (Mathf.Abs(Mathf.DeltaAngle(rotation, MathHelper.FixAngel(GetTargetAttackPointAOffsetAngel()))) < GameConstant.ATTACK_MAX_ANGEL_OFFSET)
                 return false;
 
             var curBehaviorExecution = mOwnerUnit.mBehaviorComponent.mCurBehaviorExecution;
@@ -281,7 +280,7 @@ namespace SydaVan.Core
 
         private bool CheckMove()
         {
-            if (!mOwnerUnit.mEnableMove)
+            if (!IsMove())
                 return false;
 
             var curBehaviorExecution = mOwnerUnit.mBehaviorComponent.mCurBehaviorExecution;

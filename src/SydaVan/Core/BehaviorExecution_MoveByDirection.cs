@@ -23,12 +23,12 @@ namespace SydaVan.Core
 
         public override void EndExecute()
         {
-            this.mExecutor.mMotionComponent.StopMove();
+            this.mExecutor.mMotionComponent?.StopMove();
             base.EndExecute();
         }
         private void DoMove()
         {
-            // If the motion component is missing, EndExecute would dereference null in StopMove.
+            // Without a motion component EndExecute has nothing to stop and only ends the behaviour.
             if (this.mExecutor.mMotionComponent == null || !this.mExecutor.mEnableMove )
             {
                 EndExecute();

@@ -24,7 +24,7 @@ namespace SydaVan.Core
 
         public override void EndExecute()
         {
-            this.mExecutor.mMotionComponent.StopMove();
+            this.mExecutor.mMotionComponent?.StopMove();
             base.EndExecute();
         }
         private void DoMove()

@@ -33,7 +33,7 @@ namespace SydaVan.Core
             {
                 return;
             }
-            this.mExecutor.mMotionComponent.StopMove();
+            this.mExecutor.mMotionComponent?.StopMove();
             base.EndExecute();
         }
 

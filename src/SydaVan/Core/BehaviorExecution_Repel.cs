@@ -14,9 +14,8 @@ namespace SydaVan.Core
 
         public Behavior_Repel()
         {
-            // Allows attacks during knockback by subtracting the Attack flag. This assumes the
-            // flag is set in the base mask; if it is clear, the subtraction corrupts other bits.
-            this.ForbidBehaviorType = this.ForbidBehaviorType - (int)BehaviorType.Attack;
+            // Allows attacks during knockback by clearing the Attack flag; the other bits are kept.
+            this.ForbidBehaviorType = this.ForbidBehaviorType & ~BehaviorType.Attack;
         }
     }
 

@@ -81,6 +81,7 @@ namespace SydaVan.Core
                 if (dir.magnitude == mLastDest)
                 {
                     MoveFinished(true);
+                    return;
                 }
                 else
                 {
@@ -224,7 +225,8 @@ namespace SydaVan.Core
 
         public void MoveFinished(bool finished)
         {
-            // The callback fires at most once per move, since a finished move goes back to None.
+            // The callback fires at most once per move, since a finished move goes back to None
+            // and lets go of its callback.
             if (mMoveType == MoveType.None)
                 return;
 
@@ -238,7 +240,9 @@ namespace SydaVan.Core
                 }
             }
 
-            mOnCompeleted?.Invoke(finished);
+            var onCompeleted = mOnCompeleted;
+            mOnCompeleted = null;
+            onCompeleted?.Invoke(finished);
         }
 
         public void StopMove()

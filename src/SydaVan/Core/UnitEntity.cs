@@ -113,6 +113,9 @@ namespace SydaVan.Core
             }
             foreach (var item in mUnitDataObject.SkillList)
             {
+                // An empty slot left in the editor's list holds no skill.
+                if (item == null)
+                    continue;
                 AttachSkillAbility<SkillAbilityEntity>(item);
             }
             // Every status starts at 0, so lookups in mBuffStatusCounts always find their key.
@@ -154,10 +157,13 @@ namespace SydaVan.Core
         }
         /// <summary>
         /// The flag and Hp are set first, so the next Update does not run OnDead a second time. The
-        /// view is hidden instead of playing the death animation.
+        /// view is hidden instead of playing the death animation. A unit already dying is left to
+        /// its scheduled destroy.
         /// </summary>
         public void OnDelete()
         {
+            if (mIsDestorying)
+                return;
             mIsDestorying = true;
             mAttributeComponent[AttributeType.Hp] = 0;
             mUnitViewComponent.mGameObject.SetActive(false);

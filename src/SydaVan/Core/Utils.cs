@@ -230,7 +230,7 @@ namespace SydaVan.Core
         
         /// <summary>
         /// Returns default when the counts differ. With weights {1,3}, the sum is 4 and the value
-        /// is drawn from 0 to 4 inclusive: 0 or 1 picks the first item, 2 to 4 the second.
+        /// is drawn from 0 to 3: 0 picks the first item, 1 to 3 the second.
         /// </summary>
         public static T RandomItemByWeights<T>(List<T> list, List<int> weightsList)
         {
@@ -245,11 +245,11 @@ namespace SydaVan.Core
                 weightsSum += weights;
             }
             
-            var randomValue = UnityEngine.Random.Range(0, weightsSum + 1);
+            var randomValue = UnityEngine.Random.Range(0, weightsSum);
             var length = list.Count;
             for (var i = 0; i < length; i++)
             {
-                if (randomValue <= weightsList[i])
+                if (randomValue < weightsList[i])
                 {
                     return list[i];
                 }    
