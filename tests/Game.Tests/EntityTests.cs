@@ -47,4 +47,11 @@ public class EntityTests
         Assert.True(resumed);
         MasterEntity.Destroy();
     }
+
+    [Fact]
+    public void AnEnemysEffectOnBothTeamsStillReachesBothTeams()
+    {
+        Assert.Equal(GroupType.SelfTeam, SydaVan.Core.GameFunction.ConverGroup(GroupType.EnemyTeam, GroupType.EnemyTeam));
+        Assert.Equal(GroupType.SelfTeam | GroupType.EnemyTeam, SydaVan.Core.GameFunction.ConverGroup(GroupType.EnemyTeam, GroupType.SelfTeam | GroupType.EnemyTeam));
+    }
 }

@@ -52,6 +52,25 @@ public class FightTests
         Engine.RunFrames(50);
     }
 
+    /// <summary>The first round's two crickets, their AI off so that the test alone drives them.</summary>
+    static (UnitEntity self, UnitEntity enemy) HoldTheFirstRound()
+    {
+        EnterMain("1011", "1011", "1011");
+        OpenLineup();
+        StartFight();
+        Assert.True(Engine.RunUntil(() => BattleContext.Instance?.mEnemyTeamList.Count == 1 && BattleContext.Instance.mSelfTeamList.Count == 1, 1000));
+        BattleContext.Instance.mIsAIEnable = false;
+        Assert.True(Engine.RunUntil(() => BattleContext.Instance.mIsRunning, 1000));
+        return (BattleContext.Instance.mSelfTeamList[0], BattleContext.Instance.mEnemyTeamList[0]);
+    }
+
+    static SkillDataObject Skill(SkillConfigBase config)
+    {
+        SkillDataObject skill = ScriptableObject.CreateInstance<SkillDataObject>();
+        skill.SkillTemplateConfig = config;
+        return skill;
+    }
+
     [Fact]
     public void TheLevelMapOpensTheLineupOnlyFromTheCurrentLevel()
     {
@@ -348,5 +367,56 @@ public class FightTests
         GameRun.Tap("GameLevelReceiveRewardDialog", "ButtonClick", "receive");
         Assert.Equal(gold + 200, UserModel.Instance.mGold);
         Assert.True(OnScreen("已领取过奖励"));
+    }
+
+    [Fact]
+    public void ABuffsEventsRunPastATagAndPlayAnAnimationWithoutWaitingForIt()
+    {
+        (UnitEntity self, UnitEntity enemy) = HoldTheFirstRound();
+        int hp = enemy.mAttributeComponent[AttributeType.Hp];
+        BuffDataObject buff = ScriptableObject.CreateInstance<BuffDataObject>();
+        buff.EventDataList.Add(new EventData { ActionList = { new ActionTag { Tag = "hit" }, new ActionUnitDamage {
+            TargetType = ActionTargetType.BindUnit, DamageValue = new NumberValue { ConstantNumber = 10 } } } });
+        buff.EventDataList.Add(new EventData { ActionList = { new ActionPlayAnimation {
+            TargetType = ActionTargetType.BindUnit, AnimationType = AnimationType.ReleaseSkill } } });
+
+        BuffAbilityEntity ability = enemy.AttachBuffAbility<BuffAbilityEntity>(buff);
+        ability.mCaster = self;
+        ability.ActivateAbility();
+        Assert.Equal(hp - 10, enemy.mAttributeComponent[AttributeType.Hp]);
+        Assert.Equal("Release", enemy.mUnitViewComponent.mGameObject.GetComponentInChildren<Animator>().currentState);
+    }
+
+    [Fact]
+    public void ASkillBrokenOffDoesNoMoreOnceItsWaitEnds()
+    {
+        (UnitEntity self, UnitEntity enemy) = HoldTheFirstRound();
+        int hp = enemy.mAttributeComponent[AttributeType.Hp];
+        int buffs = enemy.mBuffList.Count;
+        SkillComponent skills = self.mSkillComponent;
+        skills.BreakSkill(skills.ReleaseSkill(Skill(new SkillConfig_NormalAttack()), enemy, enemy.mPosition, null));
+        SkillDataObject addBuff = Skill(new SkillConfig_AddBuff { mAddBuff = ScriptableObject.CreateInstance<BuffDataObject>() });
+        skills.BreakSkill(skills.ReleaseSkill(addBuff, enemy, enemy.mPosition, null));
+        SkillExecution late = skills.ReleaseSkill(addBuff, enemy, enemy.mPosition, null);
+        World.RunSeconds(0.3f); // past its hit point, 0.4 s at the battle's double speed
+        skills.BreakSkill(late);
+        World.RunSeconds(1);
+        Assert.Equal(hp, enemy.mAttributeComponent[AttributeType.Hp]);
+        Assert.Equal(buffs + 1, enemy.mBuffList.Count);
+        Assert.True(self.mAttackComponent.mSkillIntervalTime <= 0); // the start's interval long run out, none set anew
+    }
+
+    [Fact]
+    public void TheDoubleAttacksCritAddsTheCritMultiplierAsAPercentage()
+    {
+        (UnitEntity self, UnitEntity enemy) = HoldTheFirstRound();
+        self.mAttributeComponent[AttributeType.CritProbabilityBase] = 100;
+        self.mAttributeComponent[AttributeType.CritMultiplierBase] = 50;
+        self.mAIComponent.mTargetUnit = enemy;
+        enemy.mAttributeComponent[AttributeType.MaxHPBase] = enemy.mAttributeComponent[AttributeType.HpBase] = 1000;
+        int strike = (self.mAttributeComponent[AttributeType.AttackPower] + 10) * 150 / 100;
+        self.mSkillComponent.ReleaseSkill(Skill(new SkillConfig_CricketDoubleAttack { mIsParry = false }), enemy, enemy.mPosition, null);
+        World.RunSeconds(3);
+        Assert.Equal(1000 - 2 * strike, enemy.mAttributeComponent[AttributeType.Hp]);
     }
 }

@@ -100,7 +100,7 @@ namespace SydaVan.Core
         /// </summary>
         private void AddChildBuff()
         {
-            ChildBuffList.Add(new BuffDataObject());
+            ChildBuffList.Add(CreateInstance<BuffDataObject>());
         }
 
         /// <summary>

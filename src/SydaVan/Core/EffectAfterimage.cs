@@ -71,13 +71,19 @@ namespace SydaVan.Core
             copy.transform.position = mCreatorUnit.mPosition;
             copy.transform.rotation = mCreatorUnit.mUnitViewComponent.mGameObject.transform.rotation;
 
-            // Each copy fades out and shrinks to scale 0.5 over 0.5 s; its tweens are kept so
-            // OnDestroy can kill them.
+            // Each copy fades out and shrinks to scale 0.5 over 0.5 s, then goes; its tweens are
+            // kept until then so OnDestroy can kill them.
             var fadeTween = copy.GetComponentInChildren<SpriteRenderer>().DOFade(0, 0.5f);
             var scaleTween = copy.transform.DOScale(0.5f, 0.5f);
 
             mTweenList.Add(fadeTween);
             mTweenList.Add(scaleTween);
+            scaleTween.OnComplete(() =>
+            {
+                mTweenList.Remove(fadeTween);
+                mTweenList.Remove(scaleTween);
+                Destroy(copy);
+            });
         }
     }
 }

@@ -199,18 +199,20 @@ namespace SydaVan.Core
                         return;
                     }
                     var unitViewComponent = unit5.GetComponent<UnitViewComponent>();
-                    // Only here is the animation played and the chain held until the view calls
-                    // back. Otherwise execution continues at once.
+                    // Only here is the chain held until the view calls back. Otherwise the animation
+                    // plays and execution continues at once.
                     if (unitViewComponent != null  && actionPlayAnimation.WaitKeyPoint)
                     {
                         unitViewComponent.PlayAnimation(actionPlayAnimation.AnimationType, callback);
                     }
                     else
                     {
+                        unitViewComponent?.PlayAnimation(actionPlayAnimation.AnimationType);
                         callback.Invoke();
                     }
                     break;
                 case ActionType.TAG:
+                    callback.Invoke();
                     break;
                 default:
                     // An unhandled action type throws. If thrown synchronously, the catch in

@@ -7,12 +7,13 @@ namespace SydaVan.Core
         {
             if (unitGroup == GroupType.EnemyTeam)
             {
-                if ((affectGroup & GroupType.EnemyTeam) != 0)
+                // Both flags together already cover both teams, so they stay as they are.
+                if ((affectGroup & GroupType.EnemyTeam) != 0 && (affectGroup & GroupType.SelfTeam) == 0)
                 {
                     affectGroup &= ~GroupType.EnemyTeam;
                     affectGroup |= GroupType.SelfTeam;
                 }
-                else if ((affectGroup & GroupType.SelfTeam) != 0)
+                else if ((affectGroup & GroupType.SelfTeam) != 0 && (affectGroup & GroupType.EnemyTeam) == 0)
                 {
                     affectGroup &= ~GroupType.SelfTeam;
                     affectGroup |= GroupType.EnemyTeam;

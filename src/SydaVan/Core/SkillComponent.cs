@@ -22,7 +22,7 @@ namespace SydaVan.Core
             {
                 skillAbilityEntity = Entity.CreateWithParent<SkillAbilityEntity>(mOwnerUnit, skillDataObject);
                 // A skill the unit does not own is created for this single release and destroyed
-                // on completion.
+                // on completion, or by BreakSkill.
                 tempSkill = true;
             }
 
@@ -69,9 +69,13 @@ namespace SydaVan.Core
         public void BreakSkill(SkillExecution skillExecution)
         {
             // The execution is removed before EndExecute, so any completion fired during
-            // EndExecute is ignored.
+            // EndExecute is ignored; a skill the unit does not own is destroyed here instead.
             mSkillExecutionList.Remove(skillExecution);
             skillExecution.EndExecute();
+            if (!mOwnerUnit.mSkillList.Contains(skillExecution.mSkillAbility))
+            {
+                Entity.Destroy(skillExecution.mSkillAbility);
+            }
         }
     }
 }

@@ -38,6 +38,10 @@ namespace SydaVan.Core
             // Animation times are in seconds and the wait is in milliseconds. The buff lands at
             // the animation's skill point.
             await TimeHelper.WaitAsync(mExecutor.mUnitViewComponent.mUnitView.mAnimationConfig.mSkillPointTime * 1000f);
+            if (IsDisposed)
+            {
+                return;
+            }
             
             // mInputTarget must be set before Executing runs.
             var buffAbility = mInputTarget.AttachBuffAbility<BuffAbilityEntity>(mSkillConfig.mAddBuff);
@@ -54,6 +58,10 @@ namespace SydaVan.Core
             // The skill interval starts only after the animation's remaining time. Until it
             // elapses, IsEnableRelease blocks other non-normal-attack skills.
             await TimeHelper.WaitAsync(mExecutor.mUnitViewComponent.mUnitView.mAnimationConfig.mSkillPointLeftTime * 1000f);
+            if (IsDisposed)
+            {
+                return;
+            }
             mExecutor.mAttackComponent.mSkillIntervalTime = mExecutor.mUnitDataObject.SkillInterval;
             EndExecute();
         }

@@ -78,6 +78,8 @@ namespace SydaVan.Core
             if (targetPointOffset.magnitude <= 1.0f)
                 ExecDamage(false);
             await TimeHelper.WaitAsync(300);
+            if(IsDisposed)
+                return;
             //第二次攻击
             mExecutor.GetComponent<UnitViewComponent>().PlayAnimation(AnimationType.Attack);
             if (mSkillConfig.mSkillAudioClip != null)
@@ -99,8 +101,8 @@ namespace SydaVan.Core
         private void ExecDamage(bool triggerEvent)
         {
             var target = mExecutor.mAIComponent.mTargetUnit;
-            // Crit adds CritMultiplier as a flat amount and parry subtracts ParryValue, e.g. 20 +
-            // 15 - 40 gives -5, clamped to 0.
+            // Crit adds CritMultiplier as a percentage and parry subtracts ParryValue, e.g. 20 *
+            // (100 + 50) / 100 - 40 gives -10, clamped to 0.
             int damage = mExecutor.mAttributeComponent[AttributeType.AttackPower] + mSkillConfig.mDamage;
             bool isCrit = false;
             if (mSkillConfig.mIsCrit)
@@ -109,7 +111,7 @@ namespace SydaVan.Core
                 // crits.
                 isCrit = Utils.RandomRange(0, 100) < mExecutor.mAttributeComponent[AttributeType.CritProbability];
                 if (isCrit)
-                    damage += mExecutor.mAttributeComponent[AttributeType.CritMultiplier];
+                    damage = (int)(damage * (100 + mExecutor.mAttributeComponent[AttributeType.CritMultiplier]) / 100f);
             }
             bool isParry = false;
             if (mSkillConfig.mIsParry)

@@ -59,6 +59,10 @@ namespace SydaVan.Core
 
             //第一段延迟（动画前置时间）
             await TimeHelper.WaitAsync(mExecutor.mUnitViewComponent.mUnitView.mAnimationConfig.mAttackPointTime * 1000f);
+            if (IsDisposed)
+            {
+                return;
+            }
 
             if (mSkillConfig.mIsBullet)
             {
@@ -133,10 +137,10 @@ namespace SydaVan.Core
                 if (mSkillConfig.IsAttackedUnitEffect && mSkillConfig.mAttackedUnitEffect != null)
                 {
                     var effectConfig = mSkillConfig.mAttackedUnitEffect;
-                    // This per-unit effect is still placed on targetUnit, not on the loop's unit,
-                    // so an area hit shows every effect at the main target.
-                    var effectEntity = Entity.CreateWithParent<EffectEntity>(effectConfig.IsAttachUnit ? targetUnit : Entity.Master, effectConfig);
-                    effectEntity.InitEffect(effectConfig, mExecutor, targetUnit, targetUnit.mPosition);
+                    // This per-unit effect is placed on the loop's unit, so an area hit shows one
+                    // effect on each unit it hits.
+                    var effectEntity = Entity.CreateWithParent<EffectEntity>(effectConfig.IsAttachUnit ? unit : Entity.Master, effectConfig);
+                    effectEntity.InitEffect(effectConfig, mExecutor, unit, unit.mPosition);
                 }
 
                 //技能伤害配置（普攻就是物理攻击力数值）

@@ -140,7 +140,7 @@ namespace SydaVan.Core
                 if (mSkillConfig.IsAttackedUnitEffect && mSkillConfig.mAttackedUnitEffect != null)
                 {
                     var effectConfig = mSkillConfig.mAttackedUnitEffect;
-                    var effectEntity = Entity.CreateWithParent<EffectEntity>(effectConfig.IsAttachUnit ? targetUnit : Entity.Master, effectConfig);
+                    var effectEntity = Entity.CreateWithParent<EffectEntity>(effectConfig.IsAttachUnit ? unit : Entity.Master, effectConfig);
                     effectEntity.InitEffect(effectConfig, mExecutor, unit, unit.mPosition);
                 }
 
