@@ -108,7 +108,7 @@ public class BaseGuidance : MonoBehaviour
             {
                 currentRadius = Mathf.Max(
                     Vector3.Distance(
-                        WorldToCanvasPos(canvas, corner), corner),
+                        WorldToCanvasPos(canvas, corner), angle1),
                     currentRadius);
             }
         }

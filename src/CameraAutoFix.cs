@@ -81,11 +81,10 @@ public class CameraAutoFix : MonoBehaviour
         {
             Vector3 localScalek = background.localScale;
 
-            // Multiplies the current x scale by the aspect ratio and then scales the whole vector
-            // by that result, so x ends up squared times the ratio.
-            float scale = localScalek.x * (designAspect / aspect);
+            // Scales x and y by the aspect ratio; z is kept.
+            float scale = designAspect / aspect;
 
-            background.localScale = localScalek * scale;
+            background.localScale = new Vector3(localScalek.x * scale, localScalek.y * scale, localScalek.z);
         }
     }
 

@@ -46,10 +46,10 @@ public class CastItemCtrl : MonoBehaviour
 
         //旋转出手角度
         float distance = Vector3.Distance(this.transform.position, pos);
-        // This is the angle between two position vectors measured from the origin, not the
-        // direction of flight. The sign comes only from the target's x.
-        float angle = Vector3.Angle(this.transform.position, pos);
-        if(pos.x < 0)
+        // The angle of the flight direction from straight up; a target to the left makes it
+        // negative.
+        float angle = Vector2.Angle(Vector2.up, pos - this.transform.position);
+        if(pos.x < this.transform.position.x)
         {
             angle = angle * -1;
         }
@@ -66,7 +66,7 @@ public class CastItemCtrl : MonoBehaviour
         }
         
 
-        Sequence seq = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence().SetTarget(this.gameObject);
         seq.Append(this.transform.DORotate(Vector3.zero, curTime, RotateMode.Fast)
             .SetEase(Ease.InCirc));
 

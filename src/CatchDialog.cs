@@ -386,10 +386,12 @@ public class CatchDialog : BaseDialog
             bool isSupCage = UserModel.Instance.mIsSuperCage;
             ApiHelper.CatchCrickets(cricketIndex, (errCode, cricketUID) =>
             {
-                // If the server returns an error, catching stays stopped and the cast is not
-                // reset.
+                // If the server returns an error, catching resumes and the cast is reset, as
+                // after a miss.
                 if (errCode != 0)
                 {
+                    StartCatch();
+                    mCastCtrl.InitCast();
                     return;
                 }
 

@@ -97,6 +97,11 @@ public class CricketItem : MonoBehaviour
             mNameText.text = "点击添加";
             mNameText.color = new Color(1, 1, 1, 1);
             mCricketQuality.gameObject.SetActive(false);
+            mSpecialFlag.gameObject.SetActive(false);
+            if (mSeq != null)
+            {
+                mSeq.Kill();
+            }
             return;
         }
         mCricketQuality.gameObject.SetActive(true);
@@ -241,8 +246,7 @@ public class CricketItem : MonoBehaviour
 
     public void ShowFightPower(bool isShow)
     {
-        // The argument is ignored, and the root is always activated.
-        mFightPowerRoot.SetActive(true);
+        mFightPowerRoot.SetActive(isShow);
     }
 
     public void ButtonClick()

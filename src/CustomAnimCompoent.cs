@@ -73,7 +73,7 @@ public class CustomAnimCompoent : MonoBehaviour
   {
     Sequence sequence = DOTween.Sequence();
     sequence.AppendInterval(delayTime);
-    sequence.Append(transform.DORotate(endValue, duration));
+    sequence.Append(transform.DORotate(endValue, duration).SetEase(ease));
     sequence.AppendCallback(() =>
     {
       callBack?.Invoke();

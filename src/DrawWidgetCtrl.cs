@@ -54,10 +54,10 @@ public class DrawWidgetCtrl : MonoBehaviour
 
         for (int i = 0; i < mShapeColiders.Count; i++)
         {
-            // Negative PassNumber values are left out of the total.
-            if (mShapeColiders[i].PassNumber >= 0)
+            // Each shape collider counts once, however large its PassNumber.
+            if (mShapeColiders[i].PassNumber > 0)
             {
-                sumWide += mShapeColiders[i].PassNumber;
+                sumWide++;
             }
         }
 
@@ -71,9 +71,9 @@ public class DrawWidgetCtrl : MonoBehaviour
             }
         }
 
-        // Passes when the shape colliders' PassNumber total reaches 80% of their count, truncated,
+        // Passes when the count of touched shape colliders reaches 80% of their count, truncated,
         // and the count of touched background colliders stays within 1.2 times that count,
-        // truncated. Example: 10 shape colliders need a total of 8, and 13 touched background
+        // truncated. Example: 10 shape colliders need 8 touched, and 13 touched background
         // colliders fail.
         return sumWide >= (int)(mShapeColiders.Count * mPassValue) && !(bgSumWide > (int)(mShapeColiders.Count * (1 -mPassValue + 1)));
     }

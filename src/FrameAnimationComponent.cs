@@ -116,6 +116,7 @@ public class FrameAnimationComponent : MonoBehaviour
         curSprites = info.sprites;
         this.loop = loop;
         isPlaying = true;
+        PlayFrame(0);
     }
 
     /// <summary>
@@ -150,8 +151,8 @@ public class FrameAnimationComponent : MonoBehaviour
 
     public void StopAndSetFrame(int index)
     {
-        this.Stop();
         PlayFrame(index);
+        this.Stop();
     }
 
     public bool IsPlaying()

@@ -128,22 +128,22 @@ public class GameLevelDialog : BaseDialog {
     /// </summary>
     public void StartGuideEvent(string parameter)
     {
-        if (mCurGameLevel != null)
+        if (parameter == "2_2" && mCurGameLevel != null)
         {
             GameObject.Destroy(mCurGameLevel);
         }
 
         if(parameter == "2_2")
         {
-            int index = UserModel.Instance.mGameLevelInfo.groupID;
+            int groupID = UserModel.Instance.mGameLevelInfo.groupID;
+            int index = groupID;
             for (int i = 0; i < 5; i++)
             {
-                // Adds i to the running index rather than the start chapter, so the index skips
-                // ahead quickly. Example: start 1 gives pages 1, 2, 4, 7, 11, with each step
-                // applied only when that chapter has levels.
-                if (StaticDataInterface.GameLevel.GetGroupLevels(index + i).Count > 0)
+                // Page i shows the chapter i after the current one; past the last chapter with
+                // levels, the last one is shown again.
+                if (StaticDataInterface.GameLevel.GetGroupLevels(groupID + i).Count > 0)
                 {
-                    index += i;
+                    index = groupID + i;
                 }
 
                 var curGameLevel = GameObject.Instantiate(mGameLevelPage);

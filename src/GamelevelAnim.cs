@@ -156,7 +156,7 @@ public class GamelevelAnim : MonoBehaviour {
         pageRootCtrl.DelayEvent(2.5f, () => {
             Vector3 from = mPageRoot.transform.localPosition;
             Vector3 to = mPageRoot.transform.localPosition - new Vector3(0, 1920);
-            pageRootCtrl.MoveLocalPosition(from, to, 0.5f, delayTime,DG.Tweening.Ease.Linear, ()=> {
+            pageRootCtrl.MoveLocalPosition(from, to, 0.5f, 0,DG.Tweening.Ease.Linear, ()=> {
                 mGuoGuanZhanJiangAnim.SetActive(false);
             });
         });

@@ -162,9 +162,9 @@ public class QteManagerCtrl : CustomBehaviour
         // Skipping is offered only after guide group 8 is finished.
         mButtonSkip.gameObject.SetActive(UserModel.Instance.mFinishedGuideGroupList.Contains(8));
 
-        Sequence seq = DOTween.Sequence();
-        seq.AppendInterval(0.1f);
-        seq.AppendCallback(() =>
+        mSeq = DOTween.Sequence();
+        mSeq.AppendInterval(0.1f);
+        mSeq.AppendCallback(() =>
         {
             StartQte();
         });
@@ -243,10 +243,12 @@ public class QteManagerCtrl : CustomBehaviour
     public void SkipQte()
     {
         DataAnalyticsManager.Instance.QTE(2);
-        mIsPlaying = true;
+        mIsPlaying = false;
         // -1 tells the end callback the challenge was skipped, apart from the result tiers 1 to 3.
         mEndEvent?.Invoke(-1);
         gameObject.SetActive(false);
+        // The start that StartQte scheduled goes too, so a later InitItem waits its own delay.
+        RemoveAllScheduler();
         if (mSeq != null)
         {
             mSeq.Kill();

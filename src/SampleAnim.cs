@@ -29,7 +29,7 @@ public class SampleAnim : MonoBehaviour
         toTime = mBg1.gameObject.AddComponent<CustomAnimCompoent>().FadeIn(0.15f, toTime);
         toTime = mBg1Mask.gameObject.AddComponent<CustomAnimCompoent>().FadeIn(0.15f, toTime);
         mHeadObj.AddComponent<CustomAnimCompoent>().FadeInAll(0.15f, toTime);
-        mBg1.gameObject.AddComponent<CustomAnimCompoent>().FadeIn(0.15f, toTime);
+        mBottomObj.AddComponent<CustomAnimCompoent>().FadeInAll(0.15f, toTime);
         // The book slides in from 1200 units left of its laid-out position.
         Vector3 vec1 = mBookObj.transform.localPosition + new Vector3(-1200, 0, 0);
         Vector3 vec2 = mBookObj.transform.localPosition;

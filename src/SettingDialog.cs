@@ -52,7 +52,8 @@ public class SettingDialog : BaseDialog
                 break;
             case "privacy":             // 隐私政策
                 // The privacy entry opens the agreement dialog and closes this one, so only one
-                // stays on screen.
+                // stays on screen; the music setting is applied as on close.
+                AudioManager.Instance.SetMusicVoice();
                 DialogManager.Instance.CreateDialog("UI/Agreement/AgreementDialog", null);
                 DialogManager.Instance.DestroyDialog(this);
                 break;

@@ -50,6 +50,7 @@ public class ShengYinAnim : CustomBehaviour
         seq.onComplete = () =>
         {
             mSeqList.Remove(seq);
+            Destroy(ob);
         };
     }
 }

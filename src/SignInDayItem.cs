@@ -131,6 +131,12 @@ public class SignInDayItem : MonoBehaviour
 
             ApiHelper.UpdateSignIn((errCode) =>
             {
+                // A failed request plays nothing and lets the day be tapped again.
+                if (errCode != 0)
+                {
+                    mIsPlaying = false;
+                    return;
+                }
                 if (mSeq != null)
                 {
                     // Stops the endless pulse before the claim animation is built, so the two

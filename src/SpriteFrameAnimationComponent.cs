@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-[RequireComponent(typeof(Sprite))]
+[RequireComponent(typeof(SpriteRenderer))]
 [DisallowMultipleComponent] //不允许添加两个重复的
 [AddComponentMenu("Custom/SpriteFrameAnimationComponent (SprireRender)")]
 public class SpriteFrameAnimationComponent : MonoBehaviour
@@ -118,6 +118,7 @@ public class SpriteFrameAnimationComponent : MonoBehaviour
         curSprites = info.sprites;
         this.loop = loop;
         isPlaying = true;
+        PlayFrame(0);
     }
 
     /// <summary>
@@ -153,8 +154,8 @@ public class SpriteFrameAnimationComponent : MonoBehaviour
 
     public void StopAndSetFrame(int index)
     {
-        this.Stop();
         PlayFrame(index);
+        this.Stop();
     }
 
     public bool IsPlaying()

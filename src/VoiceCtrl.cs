@@ -64,6 +64,9 @@ public class VoiceCtrl : CustomBehaviour
                 // The callback is invoked here and again in OnDestroy, so it must tolerate being
                 // called twice.
                 RemoveAllScheduler();
+                // A call that runs out on the frame catching resumes is still marked paused; the
+                // removal below needs the base Update.
+                mIsPause = false;
                 mDestroyCallback?.Invoke();
                 GetComponent<Animator>().Play("ShadowFadeOut");
                 StartSchedulerOnce(() =>
@@ -298,6 +301,7 @@ public class VoiceCtrl : CustomBehaviour
             {
                 mSeqList.Remove(seq);
             }
+            Destroy(ringClone);
         };
     }
 

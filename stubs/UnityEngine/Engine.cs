@@ -40,7 +40,7 @@ namespace UnityEngine
         static AsyncOperation s_PendingOperation;
         static int s_PendingFrame;
 
-        /// <summary>Raised once a frame after the coroutines, with the frame's delta time: tweens advance here.</summary>
+        /// <summary>Raised once a frame after Update, before the coroutines, with the frame's delta time: tweens advance here.</summary>
         public static event Action<float> Updating;
 
         /// <summary>Set by Application.Quit: the start stops running frames.</summary>
@@ -105,9 +105,9 @@ namespace UnityEngine
             SendToRunning("FixedUpdate");
             SeparateBodies();
             SendToRunning("Update");
+            Updating?.Invoke(FrameTime);
             RunCoroutines(false);
             RunInvokes();
-            Updating?.Invoke(FrameTime);
             SendToRunning("LateUpdate");
             RunCoroutines(true);
             ProcessDestroys();

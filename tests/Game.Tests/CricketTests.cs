@@ -115,6 +115,36 @@ public class CricketTests
     }
 
     [Fact]
+    public void ACatchTheServerRefusesLeavesTheRoundGoingWithTheCageBack()
+    {
+        CatchDialog dialog = EnterCatch();
+        while (ServerData.Instance.IsEnoughBackpack(1))
+        {
+            ApiHelper.GetCricketsById("1001");
+        }
+        int owned = UserModel.Instance.mCrickets.Count;
+        ThrowAtCall();
+        Assert.Equal(owned, UserModel.Instance.mCrickets.Count);
+        Assert.True(dialog.mIsCanCatch);
+        Assert.True(dialog.mCastCtrl.mCatchCastObj.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ACallsRingsAndTheSoundRingsLeaveTheSceneOnceFaded()
+    {
+        EnterCatch();
+        World.RunSeconds(8);
+        GameObject[] rings = Engine.Objects.Where(go => go.name == "Ring(Clone)").ToArray();
+        Assert.NotEmpty(rings);
+        Assert.All(rings, ring => Assert.True(ring.GetComponent<SpriteRenderer>().color.a > 0));
+
+        ShengYinAnim anim = null;
+        World.Load(() => anim = new GameObject("ShengYinAnim").AddComponent<ShengYinAnim>());
+        World.RunSeconds(8.5f);
+        Assert.Single(Engine.Objects, go => go.name == anim.mVoice.name + "(Clone)");
+    }
+
+    [Fact]
     public void TheTimerEndsTheRoundUnlessTheRewardVideoRefillsIt()
     {
         CatchDialog dialog = EnterCatch();

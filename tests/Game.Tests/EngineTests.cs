@@ -1,11 +1,14 @@
 using System;
 using System.Collections;
+using System.Linq;
+using System.Reflection;
 using SydaVan.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The engine stand-in running the game's own classes: dialogs from Resources, tweens, schedulers, coroutines.
+// The engine stand-in running the game's own classes: dialogs from Resources, tweens, schedulers, coroutines,
+// frame animations, the camera fit and the tracing board.
 public class EngineTests
 {
     static void DialogScene() => World.Load(() =>
@@ -76,4 +79,75 @@ public class EngineTests
         World.RunSeconds(0.2f);
         Assert.True(fired && resumed);
     }
+
+    [Fact]
+    public void FrameAnimationsShowTheFirstFrameOnPlayAndTheFrameAskedOnStop()
+    {
+        Sprite[] walk = { new Sprite(), new Sprite(), new Sprite() };
+        Sprite[] run = { new Sprite(), new Sprite() };
+        FrameAnimationComponent ui = null;
+        SpriteFrameAnimationComponent effect = null;
+        World.Load(() =>
+        {
+            ui = new GameObject("UiAnim").AddComponent<FrameAnimationComponent>();
+            ui.animations = new[] { new FrameAnimationComponent.AnimationInfo { name = "walk", sprites = walk }, new FrameAnimationComponent.AnimationInfo { name = "run", sprites = run } };
+            var go = new GameObject("EffectAnim");
+            go.AddComponent<SpriteRenderer>();
+            effect = go.AddComponent<SpriteFrameAnimationComponent>();
+            effect.animations = new[] { new SpriteFrameAnimationComponent.AnimationInfo { name = "walk", sprites = walk }, new SpriteFrameAnimationComponent.AnimationInfo { name = "run", sprites = run } };
+        });
+        Image image = ui.GetComponent<Image>();
+        SpriteRenderer renderer = effect.GetComponent<SpriteRenderer>();
+        ui.Play("walk");
+        effect.Play("walk");
+        World.RunSeconds(0.15f);
+        Assert.Same(walk[1], image.overrideSprite);
+
+        ui.Play("run");
+        effect.Play("run");
+        Assert.Same(run[0], image.overrideSprite);
+        Assert.Same(run[0], renderer.sprite);
+        ui.StopAndSetFrame(1);
+        effect.StopAndSetFrame(1);
+        Assert.Same(run[1], image.overrideSprite);
+        Assert.Same(run[1], renderer.sprite);
+    }
+
+    [Fact]
+    public void TheCameraFitKeepsABackgroundsOwnScaleOnTheDesignScreen()
+    {
+        Transform background = null;
+        World.Load(() =>
+        {
+            var fix = new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<CameraAutoFix>();
+            background = new GameObject("Background").transform;
+            background.localScale = new Vector3(2, 2, 1);
+            typeof(CameraAutoFix).GetField("background", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fix, background);
+        });
+        Assert.Equal(new Vector3(2, 2, 1), background.localScale);
+    }
+
+    [Fact]
+    public void ATracedShapePassesOnlyOnceMostOfItsPartsAreTouched()
+    {
+        DrawWidgetCtrl shape = null;
+        World.Load(() => shape = new GameObject("DrawWidget").AddComponent<DrawWidgetCtrl>());
+        ColiderController[] parts = Enumerable.Range(0, 10).Select(i =>
+        {
+            var part = new GameObject("Part" + i);
+            part.transform.SetParent(shape.mShapeRoot, false);
+            return part.AddComponent<ColiderController>();
+        }).ToArray();
+        shape.InitItem();
+        // Back and forth over two parts, many drag events each.
+        parts[0].PassNumber = 6;
+        parts[1].PassNumber = 6;
+        Assert.False(shape.IsAllPass());
+        foreach (ColiderController part in parts.Take(8))
+        {
+            part.PassNumber = 1;
+        }
+        Assert.True(shape.IsAllPass());
+    }
 }
+

@@ -59,6 +59,9 @@ public class FightTests
         GameRun.Tap("MainUiDialog", "ButtonClick", "fight");
         Assert.Equal(new[] { "第1关", "第2关", "第3关", "第4关" }, Engine.Objects.Where(go => go.activeInHierarchy)
             .Select(go => go.GetComponent<GameLevelItem>()).Where(i => i != null).Select(i => i.mLevelName.text));
+        // A guide step other than the map's intro (2_2) leaves the page in place.
+        GameRun.Tap("GameLevelDialog", "StartGuideEvent", "2_4");
+        Assert.Equal(4, Engine.Objects.Count(go => go.activeInHierarchy && go.GetComponent<GameLevelItem>() != null));
 
         GameRun.Tap("GameLevelItem#1", "ButtonClick");
         Assert.True(OnScreen("请先通关上一个关卡"));
@@ -231,6 +234,24 @@ public class FightTests
         // A full QTE on level 3 adds its QTEAddProperty, 8, to the momentum, boost or not.
         GameUnitView self = (GameUnitView)BattleContext.Instance.mSelfTeamList[0].mUnitViewComponent.mUnitView;
         Assert.Equal(UserModel.Instance.mCrickets[self.mCricketUId].GetRealData().curMomentum + 8, self.mCrickInfo.curMomentum);
+    }
+
+    [Fact]
+    public void AQteSkippedAndStartedAgainWaitsForItsStartDelay()
+    {
+        EnterMain("1011", "1011", "1011");
+        ApiHelper.PassGameLevel();
+        ApiHelper.PassGameLevel();
+        OpenLineup();
+        StartFight();
+        Engine.RunFrames(20);
+        GameRun.Tap("BattleDialog", "ButtonClick", "skipQTE");
+        BattleScene.Instance.mQteManagerCtrl.InitItem(null, null);
+        static bool Points() => Engine.Objects.Any(go => go.activeInHierarchy && go.GetComponent<QteTapCtrl>() != null);
+        World.RunSeconds(1);
+        Assert.False(Points());
+        World.RunSeconds(0.2f);
+        Assert.True(Points());
     }
 
     [Fact]

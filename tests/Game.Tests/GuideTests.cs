@@ -1,6 +1,7 @@
 using System.Linq;
 using SydaVan.Core;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The guide: a new player is led through the first catches, and the save begins once that group is done.
@@ -82,5 +83,25 @@ public class GuideTests
         Read();
         Assert.True(BattleContext.Instance.mIsRunning);
         Assert.Contains(2, UserModel.Instance.mFinishedGuideGroupList);
+    }
+
+    [Fact]
+    public void TheRoundMaskStartsAtTheCanvasCornerFarthestFromTheTarget()
+    {
+        CircleGuidance mask = null;
+        Image target = null;
+        World.Load(() =>
+        {
+            var canvas = (RectTransform)new GameObject("Canvas").AddComponent<Canvas>().transform;
+            canvas.sizeDelta = new Vector2(1080, 1920);
+            mask = new GameObject("Mask").AddComponent<CircleGuidance>();
+            mask.gameObject.AddComponent<Image>();
+            target = new GameObject("Target").AddComponent<Image>();
+            target.transform.SetParent(canvas, false);
+            target.transform.localPosition = new Vector3(300, 400);
+        });
+        mask.Init(target);
+        // The canvas corner (-540, -960) is 840 across and 1360 down from the target's centre.
+        Assert.Equal(Mathf.Sqrt(840 * 840 + 1360 * 1360), mask.GetComponent<Image>().material.GetFloat("_Slider"), 1);
     }
 }

@@ -203,6 +203,23 @@ public class MainSceneTests
     }
 
     [Fact]
+    public void ADaysSignInThatTheServerRefusesPlaysNothingAndCanBeTappedAgain()
+    {
+        EnterMain();
+        GameRun.Tap("MainUiDialog", "ButtonClick", "signIn");
+        var day = GameRun.Open<SignInDayItem>();
+        ServerData.Instance.mIsSignIn = true;
+        GameRun.Tap("SignInDayItem", "ButtonClick");
+        Assert.True(OnScreen("今日已签到"));
+        World.RunSeconds(1);
+        Assert.Equal(0, day.mReceiveFlag.color.a);
+
+        ServerData.Instance.mIsSignIn = false;
+        GameRun.Tap("SignInDayItem", "ButtonClick");
+        Assert.Equal(600, UserModel.Instance.mGold);
+    }
+
+    [Fact]
     public void SampleRewardPaysOnceEnoughCricketsAreCollected()
     {
         EnterMain();
