@@ -47,6 +47,7 @@ public class AdManager : CustomBehaviour
             // Set before the SDK call so the scheduler tick does not start a second load.
             this.mIsLoadingAd = true;
             this.mLGAbsRewardVideoAd = LGSDKAd.MediationAdService.CreateRewardVideoAd();
+            LGAbsRewardVideoAd rewardVideoAd = this.mLGAbsRewardVideoAd;
             // A load error only clears the loading flag; the ready flag stays false, so the next
             // tick retries.
             this.mLGAbsRewardVideoAd.OnLoadError = delegate (int code, string msg)
@@ -56,6 +57,11 @@ public class AdManager : CustomBehaviour
             };
             this.mLGAbsRewardVideoAd.OnRewardAdLoaded = delegate ()
             {
+                // A load that ReleaseAdObject dropped may still answer; only the current ad counts.
+                if (rewardVideoAd != this.mLGAbsRewardVideoAd)
+                {
+                    return;
+                }
                 this.mIsLoadingAd = false;
                 // The ad is usable only once this fires; ShowRewardAd checks this flag.
                 this.mIsAdReady = true;

@@ -83,13 +83,11 @@ public class ApiHelper
         // The level requirement belongs to the next slot to be unlocked, mShopSlotNumber + 1, not
         // to the current one.
         int maxLevelID = StaticDataInterface.ShopSlot.GetSlotUnlockGameLevelID(ServerData.Instance.mShopSlotNumber + 1);
-        // When the level is too low, the callback is never invoked, so a caller waiting for it
-        // gets no result.
         if (ServerData.Instance.mGameLevelInfo.levelID < maxLevelID)
         {
-            // The tip names the player's current level taken from config, not the level the slot
-            // requires.
-            Static_GameLevel_t gameConfig = StaticDataInterface.GameLevel.GetGameLevelInfo(ServerData.Instance.mGameLevelInfo.levelID);
+            // The tip names the last level to pass: the one before the level the slot requires.
+            Static_GameLevel_t gameConfig = StaticDataInterface.GameLevel.GetGameLevelInfo(maxLevelID - 1);
+            callBack?.Invoke(11);
             DialogManager.Instance.AddTipDialog("需通关" + gameConfig.GroupName + gameConfig.LevelName);
             return;
         }
@@ -399,10 +397,15 @@ public class ApiHelper
         {
             gold = 0;
         }
-        // errCode is not checked here. The scene is switched and the money flow is reported even
-        // when the gold check fails; the code is only passed on to the caller.
+        // A refused payment is only passed on to the caller: the scene is not switched and no
+        // money flow is reported.
         UpdateGold(gold, errCode =>
         {
+            if (errCode != 0)
+            {
+                callBack?.Invoke(errCode);
+                return;
+            }
             ServerData.Instance.UpdateCatchScene(Id);
             UserModel.Instance.UpdateCatchScene(Id);
             DataAnalyticsManager.Instance.OnGameMoneyFlow(gold, UserModel.Instance.mGold, DataConstant.Gold_CatchCricket);
@@ -559,9 +562,8 @@ public class ApiHelper
         }
 
         Static_Building_t buildConfig = StaticDataInterface.Building.GetBuildInfo(buildType, curLevel + 1);
-        // The config is read for the player's current level, so the tip names that level and not
-        // the building's requirement.
-        Static_GameLevel_t gameConfig = StaticDataInterface.GameLevel.GetGameLevelInfo(ServerData.Instance.mGameLevelInfo.levelID);
+        // The tip names the last level to pass: the one before the level the building requires.
+        Static_GameLevel_t gameConfig = StaticDataInterface.GameLevel.GetGameLevelInfo(buildConfig.RequireGameLevel - 1);
         // A level equal to RequireGameLevel is enough here.
         if (ServerData.Instance.mGameLevelInfo.levelID < buildConfig.RequireGameLevel)
         {

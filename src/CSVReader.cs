@@ -16,7 +16,7 @@ public class CSVReader
     ///<returns>空字符串</returns> 
     public static string LoadDataFormFile(string szFile, FileAccess mode, ref long size)
     {
-        FileStream fs = new FileStream(szFile, FileMode.Open);
+        using FileStream fs = new FileStream(szFile, FileMode.Open);
         return "";
     }
 

@@ -113,9 +113,7 @@ public class DataAnalyticsManager
         dic.Add("moneyname", "金币");
         // 1 means a gain and 0 a loss; the amount itself is always sent as a positive value.
         dic.Add("addorreduce", addCount > 0 ? 1 : 0);
-        // Mathf.Abs has no long overload, so the value may pass through float or int here and lose
-        // precision on very large amounts.
-        dic.Add("mchange", Mathf.Abs(addCount));
+        dic.Add("mchange", System.Math.Abs(addCount));
         dic.Add("moneyleft", leftCount);
         dic.Add("reason", reason);
 
@@ -461,18 +459,18 @@ public class DataAnalyticsManager
     /// <param name="leftHp">虫子血量</param>
     public void CricketHp(int quality, int leftHp)
     {
-        // Only a few hp bands are reported. Values from 30 to 50 give 40, 11 to 29 give 20, and 9
-        // or less give 0. Exactly 30, exactly 10 and anything above 50 return without sending.
+        // Only a few hp bands are reported. Values from 31 to 50 give 40, 11 to 30 give 20, and 10
+        // or less give 0. Anything above 50 returns without sending.
         int lastHp = 40;
         if (leftHp <= 50 && leftHp > 30)
         {
             lastHp = 40;
         }
-        else if (leftHp < 30 && leftHp > 10)
+        else if (leftHp <= 30 && leftHp > 10)
         {
             lastHp = 20;
         }
-        else if (leftHp < 10)
+        else if (leftHp <= 10)
         {
             lastHp = 0;
         }

@@ -79,12 +79,13 @@ public class DialogManager : MonoBehaviour
         // The script is found by file name: "UI/dialog/DialogTest.prefab" gives "DialogTest", so
         // the prefab root needs a component of that class name.
         string dialogName = paths[paths.Length - 1].Split('.')[0];
+        // The key the dialog and its prefab are registered under.
+        string dialogKey = customKey ?? dialogRes;
 
-        // Looked up by dialogRes only, so a dialog registered under a customKey is not found here.
-        if (this.createdDialogs.ContainsKey(dialogRes))
+        if (this.createdDialogs.ContainsKey(dialogKey))
         {
             Debug.LogError("dialog exist:" + dialogRes);
-            BaseDialog createdDialog= this.createdDialogs[dialogRes];
+            BaseDialog createdDialog= this.createdDialogs[dialogKey];
             // An existing dialog is brought to the front and given the new parameters instead of
             // being created twice.
             createdDialog.transform.SetAsLastSibling(); 
@@ -93,10 +94,10 @@ public class DialogManager : MonoBehaviour
         }
 
         GameObject prefabs = null;
-        if (this.loadedDialogPrefabs.ContainsKey(dialogRes))
+        if (this.loadedDialogPrefabs.ContainsKey(dialogKey))
         {
             //通过prefabs缓存，不重复载入资源
-            prefabs = this.loadedDialogPrefabs[dialogRes];
+            prefabs = this.loadedDialogPrefabs[dialogKey];
         }
         else
         {
@@ -125,6 +126,7 @@ public class DialogManager : MonoBehaviour
         if (!dialog)
         {
             Debug.LogError("not find dialog script:" + dialogRes);
+            GameObject.Destroy(prefabs);
             return;
         }
         dialog.SetParameter(parameters);
@@ -179,7 +181,7 @@ public class DialogManager : MonoBehaviour
             this.createdDialogs.Remove(dialogRes);
         }
 
-        if (isClearPrefabs)
+        if (isClearPrefabs && dialogRes != null)
         {
             this.loadedDialogPrefabs.Remove(dialogRes);
         }

@@ -264,7 +264,7 @@ public class GuideManager : CustomBehaviour
 				mRectMaskObject.SetActive(guideItem.mGuideShape == GuideShape.Rect);
 				mCricleMaskObject.SetActive(guideItem.mGuideShape == GuideShape.Circle);
 
-				if (guideItem.mGuideShape == GuideShape.Roundness)
+				if (guideItem.mGuideShape == GuideShape.Circle)
 				{
 					mCircleCtrl.Init(guideItem.mClickImage);
 					mCircleCtrl.GetComponent<Image>().color = new Color(0, 0, 0, 0.6f);
@@ -302,7 +302,7 @@ public class GuideManager : CustomBehaviour
 				mRectMaskObject.SetActive(guideItem.mGuideShape == GuideShape.Rect);
 				mCricleMaskObject.SetActive(guideItem.mGuideShape == GuideShape.Circle);
 
-				if (guideItem.mGuideShape == GuideShape.Roundness)
+				if (guideItem.mGuideShape == GuideShape.Circle)
 				{
 					mCircleCtrl.Init(guideItem.mClickImage);
 					mCircleCtrl.GetComponent<Image>().color = guideItem.mIsMaskBlack ? new Color(0, 0, 0, 0.6f) : new Color(0, 0, 0, 0);

@@ -60,6 +60,10 @@ public class MathHelper
             float ab = -ak * ax1 + ay1;
             float bk = (by2 - by1) / (bx2 - bx1);
             float bb = -bk * bx1 + by1;
+            if (bk == ak)
+            {
+                return Vector2.zero; //平行线
+            }
             tempResultX = (ab - bb) / (bk - ak);
             tempResultY = bb + bk * tempResultX;
         }

@@ -86,7 +86,8 @@ public class MessageManager
         { return; }
         if (handlerLists.ContainsKey(route))
         {
-            foreach (var item in handlerLists[route])
+            // Iterates a copy, so a handler can add or remove listeners of this route.
+            foreach (var item in new ArrayList(handlerLists[route]))
             {
                 // Each handler runs in its own try, so one throwing handler does not stop the
                 // rest. Only the exception message is logged, not its stack.

@@ -259,8 +259,8 @@ public class SerializeHelper
     /// <param name="mapData"></param>
     public static void SerializerObject<T>(string filePath, T mapData)
     {
-        var fs = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-        var sw = new StreamWriter(fs, Encoding.UTF8);
+        using var fs = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
+        using var sw = new StreamWriter(fs, Encoding.UTF8);
         new XmlSerializer(mapData.GetType()).Serialize(sw, mapData);
         sw.Close();
         fs.Close();
@@ -274,7 +274,7 @@ public class SerializeHelper
     /// <returns></returns>
     public static T DeSerializerObject<T>(string filePath)
     {
-        var fs = new FileStream(filePath, FileMode.Open);
+        using var fs = new FileStream(filePath, FileMode.Open);
         T cfg = (T)new XmlSerializer(typeof(T)).Deserialize(fs);
         fs.Close();
         return cfg;

@@ -724,6 +724,9 @@ public class ServerData
         foreach (var cricket in mOnWarCrickets)
         {
             totalCount += 1;
+            // A slot emptied during the fight (its cricket shelved or sold) did not fight.
+            if (!mCrickets.ContainsKey(cricket.Value.UID))
+                continue;
             MyCricketInfo curCricket = mCrickets[cricket.Value.UID];
             // On the starting level StartRound takes no fight age, so each slot pays one age point
             // here instead.
@@ -1166,8 +1169,9 @@ public class ServerData
         // 上阵蛐蛐生命回满
         foreach (var curOnWarCricket in mOnWarCrickets)
         {
-            // Every slot must hold a UID present in mCrickets. An empty slot with UID 0 would
-            // throw here.
+            // An empty slot (UID 0) is passed over.
+            if (!mCrickets.ContainsKey(curOnWarCricket.Value.UID))
+                continue;
             mCrickets[curOnWarCricket.Value.UID].curHp = mCrickets[curOnWarCricket.Value.UID].GetRealData().maxHp;
         }
 

@@ -74,7 +74,7 @@ public class StaticCricket
         List<Static_Cricket_t> values = new List<Static_Cricket_t>();
         foreach (KeyValuePair<string, Static_Cricket_t> item in mDatas)
         {
-            if (item.Value.Quality == quality)
+            if (Mathf.Abs(item.Value.Quality) == quality)
             {
                 values.Add(item.Value);
             }

@@ -243,7 +243,7 @@ public class UnityHelper
 		{
 			// FileShare.ReadWrite lets the file be read while another process holds it open for
 			// writing.
-			using (FileStream file = new FileStream(fullPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+			using (FileStream file = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
 				return new StreamReader(file).ReadToEnd();
 			}

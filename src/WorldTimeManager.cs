@@ -159,7 +159,7 @@ public class WorldTimeManager : MonoBehaviour
       ntpData[0] = 0x1B;  //LeapIndicator = 0 (no warning), VersionNum = 3 (IPv4 only), Mode = 3 (Client Mode)
       System.Net.IPAddress[] address = System.Net.Dns.GetHostEntry(server).AddressList;
       System.Net.IPEndPoint ipEndPoint = new System.Net.IPEndPoint(address[0], 123);
-      System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
+      using System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(ipEndPoint.AddressFamily, System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp);
       // A server that does not answer leaves its thread waiting 4 seconds at most before the catch
       // below swallows the error.
       socket.ReceiveTimeout = 4000;
@@ -235,7 +235,7 @@ public class WorldTimeManager : MonoBehaviour
   //时间刷新
   void RefreshTime()
   {
-    long curTimeStamp = Utils.TimestampNow();
+    long curTimeStamp = TimestampNow();
     // Compares by calendar day in the configured time zone; on a first run the stored time is
     // zero, so the notice fires at once.
     if (Utils.GetDaysInterval(curTimeStamp, mLastReflashTime, Config.TIMEZONE_OFFSET_HOUR) > 0)

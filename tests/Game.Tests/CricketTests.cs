@@ -65,6 +65,10 @@ public class CricketTests
         GameRun.EnterMain();
         World.RunSeconds(11);
         ApiHelper.UpdateGold(-450);
+        // An entry that cannot pay the fee is refused, and no fee is reported.
+        ByteDance.Union.LGSDKCore.AppLogService.Events.Clear();
+        GameFunction.EntryScene(1, false);
+        Assert.DoesNotContain(ByteDance.Union.LGSDKCore.AppLogService.Events, e => e.Key == "ohayoo_game_moneyflow");
         GameRun.Tap("MainUiDialog", "ButtonClick", "Catch");
         GameRun.Tap("SelectItem", "ButtonClick", "entry");
         Assert.True(OnScreen("入场费不足，是否观看广告免费入场?"));

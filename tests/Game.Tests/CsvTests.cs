@@ -1,6 +1,7 @@
+using System.IO;
 using Xunit;
 
-// Every table of the game loads through CSVReader.
+// Reading data: every table of the game loads through CSVReader, a file on disk through UnityHelper.
 public class CsvTests
 {
     [Fact]
@@ -12,5 +13,13 @@ public class CsvTests
         Assert.Equal(2, reader.GetRowCount());
         Assert.Equal("one", reader.GetRow(0)["Name"]);
         Assert.Equal("3", reader.GetRow(1)["ID"]);
+    }
+
+    [Fact]
+    public void AReadOnlyFileIsReadWhole()
+    {
+        // A file that no one, root included, may open for writing.
+        string path = "/sys/devices/system/cpu/online";
+        Assert.Equal(File.ReadAllText(path), UnityHelper.GetTextForFullPath(path));
     }
 }

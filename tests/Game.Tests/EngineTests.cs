@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The engine stand-in running the game's own classes: dialogs from Resources, tweens, schedulers, coroutines.
+// The engine stand-in running the game's own classes: dialogs from Resources, messages, tweens, schedulers, coroutines.
 public class EngineTests
 {
     static void DialogScene() => World.Load(() =>
@@ -49,6 +49,44 @@ public class EngineTests
         World.RunSeconds(0.2f);
         Assert.False(setting);
         Assert.False(DialogManager.Instance.IsDialogExist());
+    }
+
+    [Fact]
+    public void ADialogUnderACustomKeyIsBroughtForwardAndOpensAgainAfterItCloses()
+    {
+        DialogScene();
+        DialogManager.Instance.CreateDialog("UI/Setting/SettingDialog", null, "setting");
+        DialogManager.Instance.CreateDialog("UI/Setting/SettingDialog", null, "setting");
+        Assert.Single(DialogManager.Instance.GetComponentsInChildren<SettingDialog>());
+
+        DialogManager.Instance.DestroyDialog("setting");
+        Engine.Frame();
+        DialogManager.Instance.CreateDialog("UI/Setting/SettingDialog", null, "setting");
+        Assert.True(DialogManager.Instance.IsDialogExist("setting"));
+    }
+
+    class OneShotHandler : IMessageHandler
+    {
+        public int mCalls;
+
+        public void MessageCallbackHandler(string route, object msg, object msg0)
+        {
+            mCalls++;
+            MessageManager.GetInstance().RemoveListener(route, this);
+        }
+    }
+
+    [Fact]
+    public void AHandlerThatRemovesItselfLeavesTheOthersTheirMessage()
+    {
+        var first = new OneShotHandler();
+        var second = new OneShotHandler();
+        MessageManager.GetInstance().AddListener("OneShot", first);
+        MessageManager.GetInstance().AddListener("OneShot", second);
+        MessageManager.GetInstance().EmitMessage("OneShot");
+        MessageManager.GetInstance().EmitMessage("OneShot");
+        Assert.Equal(1, first.mCalls);
+        Assert.Equal(1, second.mCalls);
     }
 
     class Ticker : CustomBehaviour

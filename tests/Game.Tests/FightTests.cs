@@ -123,10 +123,12 @@ public class FightTests
         Assert.Equal(5, UserModel.Instance.mGameLevelInfo.watchValue);
     }
 
-    [Fact]
-    public void BoostingMoraleAfterTheVideoRaisesTheLineup()
+    [Theory]
+    [InlineData(3)]
+    [InlineData(2)]     // the third slot empty
+    public void BoostingMoraleAfterTheVideoRaisesTheLineup(int crickets)
     {
-        EnterMain("1001", "1003", "1005");
+        EnterMain(new[] { "1001", "1003", "1005" }.Take(crickets).ToArray());
         ReadyBattleDialog ready = OpenLineup();
         World.RunSeconds(11);
         GameRun.Tap("ReadyBattleDialog", "ButtonClick", "adsUpPower");
@@ -135,6 +137,19 @@ public class FightTests
         Assert.True(UserModel.Instance.mIsBoostMorale);
         Assert.False(ready.mBoostMoralerButton.activeSelf);
         Assert.Equal("20%", ready.mSelfCrickets[0].mFightPowerChangeValue.text);
+    }
+
+    [Fact]
+    public void AFightWhoseSlotIsEmptiedMeanwhileEndsOnTheOthersResults()
+    {
+        EnterMain("1011", "1011", "1011");
+        ApiHelper.StartFight();
+        ApiHelper.EndRound(0, true);
+        ApiHelper.EndRound(1, true);
+        // The third cricket, which never fought, is sold before the fight ends.
+        ServerData.Instance.SellCricket(ServerData.Instance.mOnWarCrickets[2].UID);
+        ApiHelper.EndFight();
+        Assert.Equal(2, UserModel.Instance.mGameLevelInfo.levelID);
     }
 
     [Fact]

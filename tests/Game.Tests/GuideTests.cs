@@ -1,6 +1,7 @@
 using System.Linq;
 using SydaVan.Core;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The guide: a new player is led through the first catches, and the save begins once that group is done.
@@ -47,6 +48,33 @@ public class GuideTests
         GameRun.Enter(Constant.MAIN_SCENE);
         Assert.Equal(3, UserModel.Instance.mCrickets.Count);
         Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void ACircleStepHighlightsItsTargetThroughTheCircleMask()
+    {
+        GameRun.Boot();
+        GameRun.Enter(Constant.CATCH_CRICKET_SCENE);
+        Image circle = GuideManager.Instance.mCricleMaskObject.GetComponent<Image>();
+        // The drag step 1_2 with a circle: the circle mask is set up, left clear.
+        GameRun.Open<GuideCtrl>().mGuideList[1].mGuideShape = GuideShape.Circle;
+        Read();
+        Assert.True(circle.gameObject.activeSelf);
+        Assert.Equal(new Color(0, 0, 0, 0), circle.color);
+
+        // The click step 2_4 on the level map with a circle: the circle mask is set up, darkened.
+        GameRun.Boot();
+        ApiHelper.AddFinishedGuideGroupID(1);
+        GameRun.Enter(Constant.MAIN_SCENE);
+        Program.Command("click FightButton");
+        Engine.RunFrames(5);
+        GameRun.Open<GameLevelDialog>().GetComponentInChildren<GuideCtrl>().mGuideList[2].mGuideShape = GuideShape.Circle;
+        Read();
+        Read();
+        World.RunSeconds(3);
+        circle = GuideManager.Instance.mCricleMaskObject.GetComponent<Image>();
+        Assert.True(circle.gameObject.activeSelf);
+        Assert.Equal(new Color(0, 0, 0, 0.6f), circle.color);
     }
 
     [Fact]

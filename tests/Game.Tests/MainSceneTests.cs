@@ -153,6 +153,20 @@ public class MainSceneTests
     }
 
     [Fact]
+    public void AVideoTappedWhileOneLoadsPlaysOnceTheNextLoadIsReady()
+    {
+        GameRun.Boot();
+        // The scheduler's load is still in progress when the player taps a video.
+        AdManager.Instance.LoadAd();
+        bool paid = false;
+        GameFunction.ShowRewardAd("", () => paid = true);
+        Assert.True(OnScreen("广告正在加载中"));
+        World.RunSeconds(11);
+        GameFunction.ShowRewardAd("", () => paid = true);
+        Assert.True(paid);
+    }
+
+    [Fact]
     public void ACompletedTaskIsClaimedAndTheNextOneShown()
     {
         var main = EnterMain();
