@@ -188,4 +188,3 @@ public class EngineTests
         Assert.True(shape.IsAllPass());
     }
 }
-
